@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class AnimWinCoinsController : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+
+	public void EndAnimation()
+	{
+		gameObject.SetActive(false);
+	}
+}
