@@ -1,0 +1,8 @@
+/// <summary>
+/// What killed the creature whose remains a DeadController plays.
+/// </summary>
+public enum DeadType
+{
+    Shield,
+    Magnet
+}
