@@ -1,7 +1,89 @@
-// The host: plays the part of the Unity player. Its scenes come with the next issue.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host: plays the part of the Unity player. It starts the game (scene 0, then scene 1) and
+/// reads commands: tap &lt;object&gt;, wait &lt;seconds&gt;, online on|off, show, quit.
+/// </summary>
 public static class Program
 {
+    public const float Frame = 1f / 30f;
+
     public static void Main(string[] args)
     {
+        Scenes.Start();
+        Host.Run(2f, Frame);
+        Console.WriteLine("> commands: tap <object>, wait <seconds>, online on|off, show, quit");
+        string line;
+        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+        {
+            Console.WriteLine(Execute(line));
+        }
+    }
+
+    public static string Execute(string line)
+    {
+        string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+        switch (words.Length > 0 ? words[0] : string.Empty)
+        {
+            case "tap":
+                return Tap(arg) ? "tapped " + arg : "nothing to tap: " + arg;
+            case "wait":
+                Host.Run(float.Parse(arg, CultureInfo.InvariantCulture), Frame);
+                return "waited " + arg + " s";
+            case "online":
+                Application.internetReachability = arg == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                return "online " + arg;
+            case "show":
+                return Show();
+            default:
+                return "commands: tap <object>, wait <seconds>, online on|off, show, quit";
+        }
+    }
+
+    /// <summary>Presses a button as a finger would: a hidden, locked or disabled one does nothing.</summary>
+    public static bool Tap(string name)
+    {
+        foreach (Button button in Find<Button>())
+        {
+            if (button.name != name || !button.isActiveAndEnabled || !button.interactable) continue;
+            CanvasGroup group = button.GetComponentInParent<CanvasGroup>();
+            if (group != null && (!group.interactable || group.alpha <= 0f)) continue;
+            button.onClick.Invoke();
+            Host.Step(Frame);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>The texts now on screen, one line an object.</summary>
+    public static string Show()
+    {
+        var lines = new System.Text.StringBuilder();
+        foreach (Text text in Find<Text>())
+        {
+            if (text.isActiveAndEnabled && text.text.Length > 0) lines.AppendLine(text.name + ": " + text.text);
+        }
+        return lines.ToString().TrimEnd();
+    }
+
+    public static T[] Find<T>()
+    {
+        var found = new System.Collections.Generic.List<T>();
+        foreach (GameObject root in Host.Roots) found.AddRange(root.GetComponentsInChildren<T>());
+        return found.ToArray();
+    }
+
+    /// <summary>The active object of that name's text, or null.</summary>
+    public static string TextOf(string name)
+    {
+        foreach (Text text in Find<Text>())
+        {
+            if (text.name == name) return text.text;
+        }
+        return null;
     }
 }

@@ -79,7 +79,8 @@ public class GameLoader : MonoBehaviour
             isConfigPlayFabLoaded = true;
         }
 
-        while (!isBillingLoaded && !isConfigPlayFabLoaded)
+        // Waits for both the config and the billing answer.
+        while (!isBillingLoaded || !isConfigPlayFabLoaded)
         {
             yield return new WaitForEndOfFrame();
         }

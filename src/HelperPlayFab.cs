@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
+using PlayFab;
 using PlayFab.ClientModels;
+using SimpleJSON;
 
 /// <summary>
 /// The PlayFab backend (_sdk_playfab): game config, catalog, starter pack and virtual currency.
@@ -12,24 +14,94 @@ public class HelperPlayFab : MonoBehaviour
     public StarterPackManager starterPackInstance;
     public Dictionary<string, CatalogItem> playfabItems;
 
+    void Awake()
+    {
+        instance = this;
+    }
+
+    /// <summary>
+    /// Online loading. The config sets isConfigPlayFabLoaded. The catalog, the coin packs and the
+    /// starter pack come next, then the billing query, whose answer sets isBillingLoaded. A PlayFab
+    /// error sets the flag as the timeout would, with the default config for the config part.
+    /// </summary>
     public void Initialize()
     {
-        throw new System.NotImplementedException();
+        PlayFabClientAPI.GetTitleData(new GetTitleDataRequest(),
+        result => {
+            GameController.config = new Dictionary<string, string>(result.Data);
+            GameLoader.instance.isConfigPlayFabLoaded = true;
+        },
+        error => {
+            Debug.Log("Got error retrieving config " + error.ErrorMessage);
+            LoadDefaultConfig();
+            GameLoader.instance.isConfigPlayFabLoaded = true;
+        }, null);
+
+        PlayFabClientAPI.GetCatalogItems(new GetCatalogItemsRequest { CatalogVersion = "Customizations" },
+        result => {
+            playfabItems = new Dictionary<string, CatalogItem>();
+            foreach (CatalogItem item in result.Catalog)
+            {
+                playfabItems[item.ItemId] = item;
+            }
+            GetCoinsPacks();
+        }, StoreError, null);
     }
 
+    private void GetCoinsPacks()
+    {
+        var request = new GetStoreItemsRequest { CatalogVersion = "Customizations", StoreId = "BranotroStore" };
+        PlayFabClientAPI.GetStoreItems(request,
+        result => {
+            List<StoreItemsManager.Pack> packs = new List<StoreItemsManager.Pack>();
+            foreach (StoreItem item in result.Store)
+            {
+                // idPbg is the pack's place in the shop's list of coin items.
+                packs.Add(new StoreItemsManager.Pack { name = playfabItems[item.ItemId].DisplayName, idPbg = packs.Count, idStore = item.ItemId });
+            }
+            StoreItemsManager.instance.items = packs;
+
+            // The billing query asks for the starter pack too, so its id is fetched first.
+            starterPackInstance.GetStarterPack();
+            StoreItemsManager.instance.InitStore(packs.Count);
+        }, StoreError, null);
+    }
+
+    private void StoreError(PlayFabError error)
+    {
+        Debug.Log("Got error retrieving store " + error.ErrorMessage);
+        GameLoader.instance.isBillingLoaded = true;
+    }
+
+    /// <summary>
+    /// Fills the config from "config/default" in Resources (offline and timeout).
+    /// </summary>
     public void LoadDefaultConfig()
     {
-        throw new System.NotImplementedException();
+        JSONNode defaultConfig = JSON.Parse(Resources.Load<TextAsset>("config/default").text);
+
+        GameController.config = new Dictionary<string, string>(defaultConfig.Count);
+        foreach (KeyValuePair<string, JSONNode> json in defaultConfig.AsObject)
+        {
+            GameController.config.Add(json.Key, json.Value);
+        }
     }
 
+    // Offline, PlayFab answers with an error and the balance stays as it was.
     public void AddVirtualCurrency(int amount, string currency)
     {
-        throw new System.NotImplementedException();
+        PlayFabClientAPI.AddUserVirtualCurrency(new AddUserVirtualCurrencyRequest { Amount = amount, VirtualCurrency = currency }, null,
+        error => {
+            Debug.Log("Got error adding virtual currency " + error.ErrorMessage);
+        }, null);
     }
 
     public void SubtractVirtualCurrency(int amount, string currency)
     {
-        throw new System.NotImplementedException();
+        PlayFabClientAPI.SubtractUserVirtualCurrency(new SubtractUserVirtualCurrencyRequest { Amount = amount, VirtualCurrency = currency }, null,
+        error => {
+            Debug.Log("Got error subtracting virtual currency " + error.ErrorMessage);
+        }, null);
     }
 
     public void StartPlayFabPurchaseHack(string productId, string storeId)

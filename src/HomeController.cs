@@ -40,6 +40,7 @@ public class HomeController : MonoBehaviour {
         if (!PlayerPrefs.HasKey("ppKeyMusic")) { PlayerPrefs.SetInt("ppKeyMusic", 1); Singleton<SoundManager>.Instance.SetSoundMute(false); }
         if (!PlayerPrefs.HasKey("ppKeySound")) { PlayerPrefs.SetInt("ppKeySound", 1); Singleton<SoundManager>.Instance.SetMusicMute(false); }
         if (!PlayerPrefs.HasKey("ppKeyUpgradesValues")) PlayerPrefs.SetString("ppKeyUpgradesValues", ShopUpgradesController.GetDefaultUpgradesValues());
+        if (!PlayerPrefs.HasKey("ppKeyLanguage")) PlayerPrefs.SetString("ppKeyLanguage", SystemLanguage.English.ToString());
         
         // variables ppKeyBestScore, ppKeyLastScore and ppKeyGamesPlayed for each game mode
         foreach (GameModeData gameMode in Constants.gameModes) {

@@ -1,61 +1,227 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
-/// One mission row of the missions screen.
+/// One mission row of the missions screen. Its progress is the mission's entry in
+/// ppKeyMissionsValues ("id:value#id:value...", as MissionsController writes it).
 /// </summary>
 public class MissionController : MonoBehaviour
 {
+    #region members
+
+    public Text textDescription;
+    public Text textProgress;
+    public GameObject completedMark;
+
+    #endregion
+
+    #region variables
+
+    private int _currentValue;
+
+    #endregion
+
+    #region methods
+
     public MissionData Mission { get; set; }
     public int Index { get; set; }
     public bool IsUnlockable { get; set; }
-    public bool IsMissionWinInTheGame { get; set; }
-    public int CurrentValue { get; private set; }
-    public Text UITextDescription { get; private set; }
 
+    /// <summary>
+    /// Set when the mission reaches its target through AddValueMission or UpdateValueMission; cleared
+    /// by Synchronize, which runs when a game starts.
+    /// </summary>
+    public bool IsMissionWinInTheGame { get; set; }
+
+    public int CurrentValue
+    {
+        get { return _currentValue; }
+    }
+
+    public Text UITextDescription
+    {
+        get { return textDescription; }
+    }
+
+    /// <summary>
+    /// Reloads the saved value and shows the description and the progress.
+    /// </summary>
     public void Synchronize()
     {
-        throw new System.NotImplementedException();
+        if (Mission == null) return;
+
+        IsMissionWinInTheGame = false;
+
+        int value;
+        _currentValue = GetSavedValues().TryGetValue(Mission.missionID, out value) ? value : 0;
+
+        UpdateDisplay();
     }
 
     public bool IsMissionCompleted()
     {
-        throw new System.NotImplementedException();
+        return _currentValue >= Mission.missionValue;
     }
 
     public void AddValueMission(int value)
     {
-        throw new System.NotImplementedException();
+        if (IsMissionCompleted()) return;
+
+        SetValue(_currentValue + value);
+
+        if (IsMissionCompleted()) IsMissionWinInTheGame = true;
     }
 
     public void UpdateValueMission(int value)
     {
-        throw new System.NotImplementedException();
+        if (IsMissionCompleted()) return;
+
+        SetValue(value);
+
+        if (IsMissionCompleted()) IsMissionWinInTheGame = true;
     }
 
+    /// <summary>
+    /// Bought with coins, so it is not counted as won in the game.
+    /// </summary>
     public void CompleteMission()
     {
-        throw new System.NotImplementedException();
+        SetValue(Mission.missionValue);
     }
 
     public void ResetMission()
     {
-        throw new System.NotImplementedException();
+        SetValue(0);
     }
 
+    // button
+
+    public void MissionClicked()
+    {
+        if (IsUnlockable && !IsMissionCompleted())
+        {
+            EventManager.ClickMission(Mission);
+        }
+    }
+
+    // values
+
+    /// <summary>
+    /// The value never goes past the target, so the progress reads e.g. "20/20".
+    /// </summary>
+    private void SetValue(int value)
+    {
+        _currentValue = Mathf.Clamp(value, 0, Mission.missionValue);
+
+        Dictionary<int, int> values = GetSavedValues();
+        values[Mission.missionID] = _currentValue;
+        PlayerPrefs.SetString("ppKeyMissionsValues", FormatValues(values));
+
+        UpdateDisplay();
+    }
+
+    /// <summary>
+    /// Reads "id:value#id:value..." into id → value; empty entries are skipped. The only place
+    /// that parses the saved string.
+    /// </summary>
+    private static Dictionary<int, int> GetSavedValues()
+    {
+        Dictionary<int, int> values = new Dictionary<int, int>();
+
+        foreach (string entry in PlayerPrefs.GetString("ppKeyMissionsValues").Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            string[] missionValue = entry.Split(':');
+            values[Int32.Parse(missionValue[0])] = Int32.Parse(missionValue[1]);
+        }
+
+        return values;
+    }
+
+    private static string FormatValues(Dictionary<int, int> values)
+    {
+        List<string> entries = new List<string>();
+
+        foreach (KeyValuePair<int, int> value in values)
+        {
+            entries.Add(value.Key + ":" + value.Value);
+        }
+
+        return string.Join("#", entries.ToArray());
+    }
+
+    // display
+
+    private void UpdateDisplay()
+    {
+        if (textDescription) textDescription.text = Localization.GetTextWithValues("mission.type" + Mission.missionTypeID, Mission.missionValue).ToUpper();
+        if (textProgress) textProgress.text = _currentValue + "/" + Mission.missionValue;
+        if (completedMark) completedMark.SetActive(IsMissionCompleted());
+    }
+
+    private void Show()
+    {
+        gameObject.SetActive(true);
+        if (Mission != null) UpdateDisplay();
+    }
+
+    #region animations
+
+    // These run as coroutines of MissionsController, on real time so they also end while the game
+    // is paused; the row may be destroyed while they wait.
+
+    /// <summary>
+    /// Shows the row after delay. With anim the row is hidden until then, and a mission won in the
+    /// game gets its completed mark a moment after the row.
+    /// </summary>
     public IEnumerator AnimOpen(float delay, bool anim)
     {
-        throw new System.NotImplementedException();
+        // Read now: the screen's OnEnable synchronizes the rows before the delay is over.
+        bool winInTheGame = IsMissionWinInTheGame;
+
+        if (anim) gameObject.SetActive(false);
+
+        yield return Utils.WaitForRealTime(delay);
+        if (!this) yield break;
+
+        Show();
+
+        if (anim && winInTheGame && completedMark && IsMissionCompleted())
+        {
+            completedMark.SetActive(false);
+
+            yield return Utils.WaitForRealTime(0.5f);
+            if (!this) yield break;
+
+            completedMark.SetActive(true);
+        }
     }
 
+    /// <summary>
+    /// Shows the row in its final state after delay.
+    /// </summary>
     public IEnumerator EndOpen(float delay)
     {
-        throw new System.NotImplementedException();
+        yield return Utils.WaitForRealTime(delay);
+        if (!this) yield break;
+
+        Show();
     }
 
+    /// <summary>
+    /// Hides the row after delay.
+    /// </summary>
     public IEnumerator AnimClose(float delay, bool anim)
     {
-        throw new System.NotImplementedException();
+        yield return Utils.WaitForRealTime(delay);
+        if (!this) yield break;
+
+        gameObject.SetActive(false);
     }
+
+    #endregion
+
+    #endregion
 }

@@ -123,8 +123,8 @@ public class OptionsController : MonoBehaviour
 
     public void ControlsGameClicked()
     {
-        // Toggles between 0 and 1, starting from 0 when unset.
-        bool tuto = PlayerPrefs.GetInt("ppKeyControls", 0)  == 0?true:false;
+        // Toggles between 0 and 1, starting from the game's default, 1, when unset.
+        bool tuto = PlayerPrefs.GetInt("ppKeyControls", 1)  == 0?true:false;
         PlayerPrefs.SetInt("ppKeyControls", tuto == true?1:0);
 
         btControls.GetComponentInChildren<Text>().text = Localization.GetText("ui.optionsControls").ToUpper() + " : " + PlayerPrefs.GetInt("ppKeyControls").ToString();

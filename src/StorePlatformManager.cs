@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Collections.Generic;
+using Prime31;
 
 /// <summary>
 /// The platform store (billing) beside StoreItemsManager: prices and purchases.
@@ -7,14 +9,68 @@ public class StorePlatformManager : MonoBehaviour
 {
     public static StorePlatformManager instance;
 
+    private Dictionary<string, GoogleSkuInfo> _skus = new Dictionary<string, GoogleSkuInfo>();
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void OnEnable()
+    {
+        GoogleIABManager.queryInventorySucceededEvent += QueryInventorySucceeded;
+        GoogleIABManager.queryInventoryFailedEvent += QueryInventoryFailed;
+    }
+
+    void OnDisable()
+    {
+        GoogleIABManager.queryInventorySucceededEvent -= QueryInventorySucceeded;
+        GoogleIABManager.queryInventoryFailedEvent -= QueryInventoryFailed;
+    }
+
+    /// <summary>
+    /// Answer to StoreItemsManager's product query: the store is ready, with the prices of the
+    /// products the billing service knows.
+    /// </summary>
+    private void QueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+    {
+        _skus.Clear();
+        foreach (GoogleSkuInfo sku in skus)
+        {
+            _skus[sku.productId] = sku;
+        }
+        if (skus.Count > 0)
+        {
+            StoreItemsManager.instance.currencyCodeISO = skus[0].priceCurrencyCode;
+        }
+
+        StoreItemsManager.instance.isStoreInited = true;
+        GameLoader.instance.isBillingLoaded = true;
+
+        // The coin items belong to the shop, which is not awake while the game loads.
+        if (ShopCoinsController.instance != null)
+        {
+            StoreItemsManager.instance.ItemsInitialization();
+        }
+    }
+
+    private void QueryInventoryFailed(string error)
+    {
+        Debug.Log("Query inventory failed " + error);
+        GameLoader.instance.isBillingLoaded = true;
+    }
+
+    // A product the billing service does not know has no price: empty, and 0 micros.
     public string GetFormattedPrice(string productId)
     {
-        throw new System.NotImplementedException();
+        GoogleSkuInfo sku;
+        return productId != null && _skus.TryGetValue(productId, out sku) ? sku.price : string.Empty;
     }
 
     public long GetMicroPrice(string productId)
     {
-        throw new System.NotImplementedException();
+        GoogleSkuInfo sku;
+        return productId != null && _skus.TryGetValue(productId, out sku) ? sku.priceAmountMicros : 0;
     }
 
     public void InitPurchase(string productId)

@@ -32,4 +32,42 @@ namespace PlayFab.ClientModels
     {
         public List<StoreItem> Store;
     }
+
+    public class GetTitleDataRequest
+    {
+    }
+
+    public class GetTitleDataResult
+    {
+        public Dictionary<string, string> Data;
+    }
+
+    public class GetCatalogItemsRequest
+    {
+        public string CatalogVersion;
+    }
+
+    public class GetCatalogItemsResult
+    {
+        public List<CatalogItem> Catalog;
+    }
+
+    public class AddUserVirtualCurrencyRequest
+    {
+        public int Amount;
+        public string VirtualCurrency;
+    }
+
+    public class SubtractUserVirtualCurrencyRequest
+    {
+        public int Amount;
+        public string VirtualCurrency;
+    }
+
+    public class ModifyUserVirtualCurrencyResult
+    {
+        public string VirtualCurrency;
+        public int Balance;
+        public int BalanceChange;
+    }
 }

@@ -73,6 +73,14 @@ namespace UnityEngine
             }
             var c = (Component)Activator.CreateInstance(type, true);
             c._gameObject = this;
+            // As Unity's serialization does, public arrays, lists and strings start empty, not null.
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (f.GetValue(c) != null || f.IsInitOnly) continue;
+                if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType == typeof(string)) f.SetValue(c, string.Empty);
+                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+            }
             _components.Add(c);
             Host.Sync(c);
             return c;

@@ -1,0 +1,208 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's part: builds scene 0 (the intro, StartVideo) and scene 1 (the loader, the menus and
+/// the game) in code, with the objects the scripts look up by name and their inspector fields wired.
+/// </summary>
+public static class Scenes
+{
+    /// <summary>A new run, as a fresh start of the app: no saved values, no listeners left from an earlier run.</summary>
+    public static void Start()
+    {
+        Host.Reset();
+        foreach (Type type in typeof(GameController).Assembly.GetTypes())
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsLiteral) field.SetValue(null, null);
+            }
+        }
+        GameController.config = null;
+        Host.Scenes[0] = BuildIntro;
+        Host.Scenes[1] = BuildGame;
+        Host.LoadScene(0);
+    }
+
+    private static void BuildIntro()
+    {
+        StartVideo video = Build.Add<StartVideo>("start_video");
+        video.canvasTransition = Build.Panel("canvas_transition", video.gameObject);
+        video.canvasLoader = Build.Panel("canvas_loader", video.gameObject);
+        video.percentText = Build.Label("percent", video.canvasLoader);
+        video.loaderImage = Build.Picture("loader", video.canvasLoader);
+    }
+
+    private static void BuildGame()
+    {
+        Build.Obj("_helpers").AddComponent<HelperAtlas>();
+        Build.Obj("_sdk_tune").AddComponent<HelperTune>();
+        Build.Obj("_sdk_admob").AddComponent<HelperAdMob>();
+        Build.Obj("_sdk_NPBinding").AddComponent<Rating>();
+        HelperPlayFab playFab = Build.Obj("_sdk_playfab").AddComponent<HelperPlayFab>();
+
+        MenuController menu = Build.Add<MenuController>("canvas_ui_menu", null, false);
+        GameObject uiGame = Build.Panel("canvas_ui_game", null, false);
+        GameObject canvasGame = Build.Panel("canvas_game", null, false);
+        GameController game = Build.Add<GameController>("canvas_game_2", null, false);
+        menu.game = game;
+
+        GameLoader loader = Build.Add<GameLoader>("loader");
+        loader.canvasLoader = Build.Panel("canvas_loader", loader.gameObject);
+        loader.animLoader = Build.Panel("anim_loader", loader.gameObject);
+        loader.noInternetPopup = Build.Panel("popup_no_internet", loader.gameObject, false);
+        loader.uiCanvasMenu = menu.gameObject;
+        loader.uiCanvasGame = uiGame;
+        loader.canvasGame = canvasGame;
+        loader.canvasGame2 = game.gameObject;
+        loader.sdkNotifications = Build.Panel("_sdk_notifications", null, false);
+
+        BuildMenu(menu);
+        BuildPlay(game, uiGame, canvasGame);
+
+        StoreItemsManager store = Build.Obj("_store").AddComponent<StoreItemsManager>();
+        store.gameObject.AddComponent<StorePlatformManager>();
+        store.loader = Build.Panel("store_loader", store.gameObject, false);
+        store.noInternetPopup = loader.noInternetPopup;
+        store.starterpackManager = playFab.starterPackInstance = StarterPack(menu.gameObject);
+    }
+
+    private static StarterPackManager StarterPack(GameObject parent)
+    {
+        StarterPackManager pack = Build.Add<StarterPackManager>("popup_starter_pack", parent, false);
+        pack.gameObject.AddComponent<Animator>();
+        GameObject p = pack.gameObject;
+        pack.title = Build.Label("starter_pack_title", p);
+        pack.pack1 = Build.Label("starter_pack_1", p);
+        pack.pack2 = Build.Label("starter_pack_2", p);
+        pack.pack3 = Build.Label("starter_pack_3", p);
+        pack.pack4 = Build.Label("starter_pack_4", p);
+        pack.buyOldCost = Build.Label("starter_pack_old_cost", p);
+        pack.buyNewCost = Build.Label("starter_pack_new_cost", p);
+        pack.buyMessageButton = Build.Label("starter_pack_buy", p);
+        pack.buyOffer = Build.Label("starter_pack_offer", p);
+        return pack;
+    }
+
+    private static void BuildMenu(MenuController menu)
+    {
+        GameObject m = menu.gameObject;
+        CoinsCounterController counter = Build.Add<Image>("coins_counter", m).gameObject.AddComponent<CoinsCounterController>();
+        counter.textCoins = Build.Label("coins", counter.gameObject);
+        counter.gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => counter.OpenShop(2));
+
+        // home
+        HomeController home = Build.Add<HomeController>("panel_home", m);
+        menu.panelHome = home.gameObject;
+        home.tapToPlay = Build.Label("tap_to_play", home.gameObject);
+        home.bestScore = Build.Label("best_score", home.gameObject);
+        home.gamesPlayed = Build.Label("games_played", home.gameObject);
+        Build.Btn("bt_play", home.gameObject, home.TapToPlayClicked);
+        Build.Btn("bt_options", home.gameObject, menu.OptionsClicked);
+        Build.Btn("bt_shop", home.gameObject, () => menu.ShopClicked(0));
+
+        ScrollRectSnap modes = Build.Add<ScrollRectSnap>("game_modes", home.gameObject);
+        modes.pagination = Pagination("game_modes_pagination", modes.gameObject);
+        HomeGameModeController modesContent = Build.Add<HomeGameModeController>("game_modes_content", modes.gameObject);
+        modesContent.prefab = Build.Prefab("game_mode");
+        modesContent.prefab.AddComponent<Text>();
+        modesContent.prefab.AddComponent<GameModeController>();
+        Build.Btn("bt_mode_previous", home.gameObject, modesContent.PreviousArrowClicked);
+        Build.Btn("bt_mode_next", home.gameObject, modesContent.NextArrowClicked);
+
+        // options
+        OptionsController options = Build.Add<OptionsController>("panel_options", m, false);
+        menu.panelOptions = options.gameObject;
+        options.gameObject.AddComponent<HelperTexts>();
+        options.title = Build.Label("options_title", options.gameObject);
+        options.btMusic = Build.Btn("bt_music", options.gameObject, options.MusicClicked, "bt-music-on");
+        options.btSound = Build.Btn("bt_sound", options.gameObject, options.SoundClicked, "bt-sound-on");
+        options.btLang = Build.Btn("bt_lang", options.gameObject, options.LangClicked, "bt-lang-english");
+        options.btTutoGame = Build.Btn("bt_tuto", options.gameObject, options.TutoGameClicked, "bt-tuto-on");
+        options.btControls = Build.Btn("bt_controls", options.gameObject, options.ControlsGameClicked);
+        options.btRestore = Build.Btn("bt_restore", options.gameObject, options.RestoreClicked);
+        Build.Btn("bt_reset", options.gameObject, options.ResetClicked);
+        Build.Btn("bt_options_back", options.gameObject, menu.HomeClicked);
+        options.version = Build.Label("version", options.gameObject);
+        ScrollRectSnap tuto = Build.Add<ScrollRectSnap>("tuto_panel", options.gameObject);
+        tuto.pagination = Pagination("tuto_pagination", tuto.gameObject);
+        options.tutoPanel = tuto.gameObject;
+        options.tutoPanelContent = Build.Add<HelperTexts>("tuto_content", tuto.gameObject).gameObject;
+        options.tutoComponentPrefab = Build.Prefab("tuto_page");
+        Build.Picture("tuto_image", options.tutoComponentPrefab);
+        Build.Label("tuto_description", options.tutoComponentPrefab);
+
+        // shop: 0 skins, 1 upgrades, 2 coins
+        GameObject shop = Build.Panel("panel_shop", m, false);
+        menu.panelShop = shop;
+        menu.shopPages = new[] { Build.Panel("shop_skins", shop), Build.Panel("shop_upgrades", shop), Build.Panel("shop_coins", shop) };
+        Build.Btn("bt_shop_skins", shop, () => menu.ShopClicked(0));
+        Build.Btn("bt_shop_upgrades", shop, () => menu.ShopClicked(1));
+        Build.Btn("bt_shop_coins", shop, () => menu.ShopClicked(2));
+        Build.Btn("bt_shop_back", shop, menu.HomeClicked);
+
+        menu.panelPause = Build.Panel("panel_pause", m, false);
+        menu.panelEnd = Build.Panel("panel_end", m, false);
+    }
+
+    private static Pagination Pagination(string name, GameObject parent)
+    {
+        Pagination pagination = Build.Add<GridLayoutGroup>(name, parent).gameObject.AddComponent<Pagination>();
+        pagination.prefab = Build.Prefab("nav_dot");
+        pagination.prefab.AddComponent<Image>();
+        return pagination;
+    }
+
+    private static void BuildPlay(GameController game, GameObject uiGame, GameObject canvasGame)
+    {
+        GameObject g = game.gameObject;
+        game.hud = Build.Panel("hud", uiGame, false);
+        game.hudRoundLabel = Build.Label("hud_round_label", game.hud);
+        game.hudRound = Build.Label("hud_round", game.hud);
+        game.hudRoundJauge = Build.Picture("hud_round_gauge", game.hud);
+        game.title = Build.Panel("title", canvasGame);
+        game.uiGame = Build.Panel("ui_game", uiGame, false);
+        game.btnPause = Build.Btn("bt_pause", game.uiGame, game.SetPause).gameObject;
+        game.btnLeft = Build.Add<Controls>("bt_left", game.uiGame);
+        game.btnRight = Build.Add<Controls>("bt_right", game.uiGame);
+        game.btnUp = Build.Add<Controls>("bt_up", game.uiGame);
+        game.btnDown = Build.Add<Controls>("bt_down", game.uiGame);
+        game.canvasLoader = Build.Panel("game_loader", uiGame, false);
+        game.birdLoader = Build.Panel("bird_loader", uiGame, false);
+        game.tutorial = Build.Add<HelperTutorial>("tutorial", uiGame, false);
+        game.tutorial.message = Build.Label("tutorial_message", game.tutorial.gameObject);
+        game.resManager = Build.Obj("resources_manager", g, false);
+        game.itemsContainer = Build.Obj("items", g);
+        game.popupMissions = Build.Panel("popup_missions", uiGame, false);
+
+        game.playerObject = Build.Obj("game_player", canvasGame, false);
+        game.playerObject.AddComponent<PlayerController>();
+        game.supports = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+        {
+            game.supports[i] = Build.Obj("support_" + i, canvasGame, false);
+            game.supports[i].AddComponent<SupportController>();
+        }
+        BackgroundController background = Build.Obj("game_background", canvasGame).AddComponent<BackgroundController>();
+        background.background1_1 = Build.Obj("background1_1", background.gameObject);
+        background.background1_2 = Build.Obj("background1_2", background.gameObject);
+
+        MissionsController missions = Build.Add<HelperTexts>("game_missions", g).gameObject.AddComponent<MissionsController>();
+        missions.missionsContainer = Build.Panel("game_missions_list", missions.gameObject);
+        missions.prefab = MissionRow();
+        game.missionsController = missions;
+    }
+
+    private static GameObject MissionRow()
+    {
+        GameObject row = Build.Prefab("mission_row");
+        MissionController mission = row.AddComponent<MissionController>();
+        row.AddComponent<Button>().onClick.AddPersistentListener(mission.MissionClicked);
+        mission.textDescription = Build.Label("mission_description", row);
+        mission.textProgress = Build.Label("mission_progress", row);
+        mission.completedMark = Build.Panel("mission_completed", row, false);
+        return row;
+    }
+}
