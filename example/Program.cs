@@ -44,12 +44,17 @@ public static class Program
         }
     }
 
-    /// <summary>Presses a button as a finger would: a hidden, locked or disabled one does nothing.</summary>
+    /// <summary>
+    /// Presses a button as a finger would: a hidden, locked or disabled one does nothing.
+    /// "name#n" presses the n-th shown button of that name (from 1), as rows of a list.
+    /// </summary>
     public static bool Tap(string name)
     {
+        string[] parts = name.Split('#');
+        int skip = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
         foreach (Button button in Find<Button>())
         {
-            if (button.name != name || !button.isActiveAndEnabled || !button.interactable) continue;
+            if (button.name != parts[0] || !button.isActiveAndEnabled || skip-- > 0 || !button.interactable) continue;
             CanvasGroup group = button.GetComponentInParent<CanvasGroup>();
             if (group != null && (!group.interactable || group.alpha <= 0f)) continue;
             button.onClick.Invoke();
@@ -65,7 +70,8 @@ public static class Program
         var lines = new System.Text.StringBuilder();
         foreach (Text text in Find<Text>())
         {
-            if (text.isActiveAndEnabled && text.text.Length > 0) lines.AppendLine(text.name + ": " + text.text);
+            CanvasGroup group = text.GetComponentInParent<CanvasGroup>();
+            if (text.isActiveAndEnabled && text.text.Length > 0 && (group == null || group.alpha > 0f)) lines.AppendLine(text.name + ": " + text.text);
         }
         return lines.ToString().TrimEnd();
     }

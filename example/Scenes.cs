@@ -112,6 +112,11 @@ public static class Scenes
         Build.Btn("bt_mode_previous", home.gameObject, modesContent.PreviousArrowClicked);
         Build.Btn("bt_mode_next", home.gameObject, modesContent.NextArrowClicked);
 
+        menu.shopPages = new GameObject[3];
+        menu.shopPages[0] = Build.Add<ShopCustomizationController>("shop_skins", m, false).gameObject;
+        PopupNoCoin noCoin = PopupNoCoin(m, menu);
+        MissionsList("home_missions", home.gameObject, noCoin, menu.shopPages[0].GetComponent<ShopCustomizationController>(), counter, true);
+
         // options
         OptionsController options = Build.Add<OptionsController>("panel_options", m, false);
         menu.panelOptions = options.gameObject;
@@ -137,7 +142,9 @@ public static class Scenes
         // shop: 0 skins, 1 upgrades, 2 coins
         GameObject shop = Build.Panel("panel_shop", m, false);
         menu.panelShop = shop;
-        menu.shopPages = new[] { Build.Panel("shop_skins", shop), Build.Panel("shop_upgrades", shop), Build.Panel("shop_coins", shop) };
+        menu.shopPages[0].transform.SetParent(shop.transform);
+        menu.shopPages[1] = Build.Panel("shop_upgrades", shop);
+        menu.shopPages[2] = Build.Panel("shop_coins", shop);
         Build.Btn("bt_shop_skins", shop, () => menu.ShopClicked(0));
         Build.Btn("bt_shop_upgrades", shop, () => menu.ShopClicked(1));
         Build.Btn("bt_shop_coins", shop, () => menu.ShopClicked(2));
@@ -145,6 +152,82 @@ public static class Scenes
 
         menu.panelPause = Build.Panel("panel_pause", m, false);
         menu.panelEnd = Build.Panel("panel_end", m, false);
+    }
+
+    /// <summary>A missions list with its rows, completed count, level, reward badge and reward animations.</summary>
+    public static MissionsController MissionsList(string name, GameObject parent, PopupNoCoin noCoin,
+        ShopCustomizationController skins, CoinsCounterController counter, bool unlockable)
+    {
+        MissionsController missions = Build.Add<HelperTexts>(name, parent).gameObject.AddComponent<MissionsController>();
+        GameObject list = missions.gameObject;
+        missions.areMissionsUnlockable = unlockable;
+        missions.title = Build.Label(name + "_title", list);
+        missions.missionsCompleted = Build.Label(name + "_completed", list);
+        missions.missionsCost = Build.Label(name + "_cost", list);
+        missions.missionsContainer = Build.Panel(name + "_rows", list);
+        missions.prefab = MissionRow();
+        missions.popupNoCoin = noCoin.gameObject;
+        missions.coinsCounter = counter;
+        missions.shopCustomizationController = skins;
+        missions.canvasGroup = list.AddComponent<CanvasGroup>();
+        MissionsLevel(name + "_level", list);
+
+        Button badge = Build.Btn(name + "_badge", list, () => missions.ValidGroupMissions(true));
+        badge.gameObject.SetActive(false);
+        Build.Label(name + "_badge_reward", badge.gameObject);
+        MissionsLevel(name + "_badge_level", badge.gameObject);
+        Animator animator = badge.gameObject.AddComponent<Animator>();
+        animator.AddEvent("EarningMissionsOpen", "PlaySound1", 0.2f);
+        animator.AddEvent("EarningMissionsOpen", "PlaySound2", 0.5f);
+        animator.AddEvent("EarningMissionsCollect", "PlaySound3", 0.2f);
+        animator.AddEvent("EarningMissionsCollect", "PlaySound4", 0.6f);
+        animator.AddEvent("EarningMissionsCollect", "PlaySound5", 1f);
+        animator.AddEvent("EarningMissionsCollect", "StopSound5", 2f);
+        MissionsEarningController sounds = badge.gameObject.AddComponent<MissionsEarningController>();
+        sounds.popBadgeSound = new AudioClip { name = "pop_badge" };
+        sounds.popLevelSound = new AudioClip { name = "pop_level" };
+        sounds.moveSound = new AudioClip { name = "move" };
+        sounds.collectSound = new AudioClip { name = "collect" };
+        sounds.shakeSound = new AudioClip { name = "shake" };
+        missions.buttonEarning = badge.gameObject;
+        missions.earningCoin = Build.Panel(name + "_earning_coin", badge.gameObject, false);
+        missions.earningUpgrade = Build.Panel(name + "_earning_upgrade", badge.gameObject, false);
+        Build.Picture("icon", missions.earningUpgrade);
+        missions.earningCustomization = Build.Panel(name + "_earning_skin", badge.gameObject, false);
+        Build.Picture("icon", missions.earningCustomization);
+
+        missions.soundMissionCompleted = new AudioClip { name = "mission_completed" };
+        missions.animMissionsEarning = Build.Add<Animator>(name + "_win_coins", list, false).gameObject;
+        missions.animMissionsEarning.GetComponent<Animator>().AddEvent("WinCoin", "EndAnimation", 3f);
+        missions.animMissionsEarning.AddComponent<AnimWinCoinsController>();
+        EarningCoinsController earning = Build.Add<Animator>(name + "_earning_coins", missions.animMissionsEarning).gameObject.AddComponent<EarningCoinsController>();
+        earning.GetComponent<Animator>().AddEvent("MissionsCoinsOpen", "LastFrame", 2.5f);
+        earning.rewardSound = new AudioClip { name = "reward" };
+        return missions;
+    }
+
+    private static void MissionsLevel(string name, GameObject parent)
+    {
+        MissionsLevelController level = Build.Add<MissionsLevelController>(name, parent);
+        level.title = Build.Label(name + "_title", level.gameObject);
+        level.level = Build.Label(name + "_value", level.gameObject);
+    }
+
+    private static PopupNoCoin PopupNoCoin(GameObject parent, MenuController menu)
+    {
+        PopupNoCoin popup = Build.Add<Animator>("popup_no_coin", parent, false).gameObject.AddComponent<PopupNoCoin>();
+        GameObject p = popup.gameObject;
+        p.GetComponent<Animator>().AddEvent("PopupNotEnoughCoinsClose", "PopupNoCoinFirstFrame");
+        popup.menuController = menu;
+        popup.title = Build.Label("no_coin_title", p);
+        popup.message = Build.Label("no_coin_message", p);
+        popup.buyLabelButton = Build.Btn("bt_no_coin_buy", p, popup.BuyClicked).GetComponentInChildren<Text>(true);
+        popup.buyValueButton = Build.Label("no_coin_buy_value", p);
+        popup.videoLabelButton = Build.Btn("bt_no_coin_video", p, popup.VideoClicked).GetComponentInChildren<Text>(true);
+        popup.videoValueButton = Build.Label("no_coin_video_value", p);
+        popup.laterButton = Build.Btn("bt_no_coin_later", p, popup.LaterClicked).GetComponentInChildren<Text>(true);
+        popup.earningCoins = Build.Panel("no_coin_earning", p, false);
+        return popup;
     }
 
     private static Pagination Pagination(string name, GameObject parent)
@@ -190,6 +273,8 @@ public static class Scenes
         background.background1_2 = Build.Obj("background1_2", background.gameObject);
 
         MissionsController missions = Build.Add<HelperTexts>("game_missions", g).gameObject.AddComponent<MissionsController>();
+        // The game's own list only counts progress: it is never seen.
+        missions.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
         missions.missionsContainer = Build.Panel("game_missions_list", missions.gameObject);
         missions.prefab = MissionRow();
         game.missionsController = missions;

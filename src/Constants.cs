@@ -76,9 +76,9 @@ public static class Constants
     };
 
     /// <summary>
-    /// Coins for a finished group, indexed by the group that follows it (index 0 unused).
+    /// Coins for a finished group, indexed by its group id (index 0 unused).
     /// </summary>
-    public static int[] missionsGroupReward = { 0, 300, 50, 75, 100, 125, 150, 200, 250 };
+    public static int[] missionsGroupReward = { 0, 50, 75, 100, 125, 150, 200, 250, 300 };
 
     #endregion
 

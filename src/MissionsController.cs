@@ -548,12 +548,11 @@ public class MissionsController : MonoBehaviour
                 earningUpgrade.SetActive (false);
                 earningCustomization.SetActive (false);
 
-                // Reads the group just saved above, so the coin reward is indexed by the new group
-                // ID, not the completed one.
-                buttonEarning.GetComponentsInChildren<Text>()[0].text = "+" + Constants.missionsGroupReward[PlayerPrefs.GetInt("ppKeyMissionsGroup")];
+                // The coin reward is the one of the group just completed.
+                buttonEarning.GetComponentsInChildren<Text>()[0].text = "+" + Constants.missionsGroupReward[oldGroup];
                 buttonEarning.GetComponentsInChildren<Text>()[1].text = Localization.GetText("ui.missionRewardCoin").ToUpper();
 
-                _missionsEarningCoins = Constants.missionsGroupReward[PlayerPrefs.GetInt("ppKeyMissionsGroup")];
+                _missionsEarningCoins = Constants.missionsGroupReward[oldGroup];
                 rewardValid = true;
             }
 
