@@ -60,7 +60,7 @@ public static class Scenes
         loader.sdkNotifications = Build.Panel("_sdk_notifications", null, false);
 
         BuildMenu(menu);
-        BuildPlay(game, uiGame, canvasGame);
+        BuildPlay(game, menu, uiGame, canvasGame);
 
         StoreItemsManager store = Build.Obj("_store").AddComponent<StoreItemsManager>();
         store.gameObject.AddComponent<StorePlatformManager>();
@@ -166,7 +166,7 @@ public static class Scenes
         missions.missionsCost = Build.Label(name + "_cost", list);
         missions.missionsContainer = Build.Panel(name + "_rows", list);
         missions.prefab = MissionRow();
-        missions.popupNoCoin = noCoin.gameObject;
+        missions.popupNoCoin = noCoin?.gameObject;
         missions.coinsCounter = counter;
         missions.shopCustomizationController = skins;
         missions.canvasGroup = list.AddComponent<CanvasGroup>();
@@ -238,7 +238,7 @@ public static class Scenes
         return pagination;
     }
 
-    private static void BuildPlay(GameController game, GameObject uiGame, GameObject canvasGame)
+    private static void BuildPlay(GameController game, MenuController menu, GameObject uiGame, GameObject canvasGame)
     {
         GameObject g = game.gameObject;
         game.hud = Build.Panel("hud", uiGame, false);
@@ -258,7 +258,7 @@ public static class Scenes
         game.tutorial.message = Build.Label("tutorial_message", game.tutorial.gameObject);
         game.resManager = Build.Obj("resources_manager", g, false);
         game.itemsContainer = Build.Obj("items", g);
-        game.popupMissions = Build.Panel("popup_missions", uiGame, false);
+        game.popupMissions = PopupMissions(uiGame, game, menu);
 
         game.playerObject = Build.Obj("game_player", canvasGame, false);
         game.playerObject.AddComponent<PlayerController>();
@@ -278,6 +278,25 @@ public static class Scenes
         missions.missionsContainer = Build.Panel("game_missions_list", missions.gameObject);
         missions.prefab = MissionRow();
         game.missionsController = missions;
+    }
+
+    private static GameObject PopupMissions(GameObject parent, GameController game, MenuController menu)
+    {
+        PopupMissions popup = Build.Add<Animator>("popup_missions", parent, false).gameObject.AddComponent<PopupMissions>();
+        GameObject p = popup.gameObject;
+        p.GetComponent<Animator>().AddEvent("PopupMissionsClose", "PopupUnlockFirstFrame");
+        popup.menuController = menu;
+        popup.title = Build.Label("popup_missions_title", p);
+        popup.btn_play = Build.Btn("bt_missions_play", p, game.PlayMissionsClicked).gameObject;
+        popup.playButton = popup.btn_play.GetComponentInChildren<Text>(true);
+        popup.btn_skip = Build.Btn("bt_missions_skip", p, game.SkipRounds).gameObject;
+        popup.skipRoundButton = popup.btn_skip.GetComponentInChildren<Text>(true);
+        popup.skipStartRoundButton = Build.Label("missions_skip_start", popup.btn_skip);
+        Build.Btn("bt_missions_home", p, popup.QuitToHome);
+        popup.transitionImage = Build.Picture("missions_transition", p);
+        popup.transitionImage.gameObject.SetActive(false);
+        popup.missionsController = MissionsList("popup_missions_list", p, null, null, null, false);
+        return p;
     }
 
     private static GameObject MissionRow()

@@ -149,3 +149,20 @@ public class MissionsTests
         Play.NoScriptException();
     }
 }
+
+public class MissionsPopupTests
+{
+    [Fact]
+    public void TheMissionsPopupBeforeAGameListsTheCurrentGroup()
+    {
+        Play.Boot(beforeStart: () => PlayerPrefs.SetInt("ppKeyTutoStepByStep", 0));
+        Play.Tap("bt_play");
+        Play.Wait(2f);
+
+        Assert.True(Play.Shown("popup_missions"));
+        Assert.Equal("MISSIONS COMPLETED 0/24", Play.Text("popup_missions_list_completed"));
+        Assert.Equal("1", Play.Text("popup_missions_list_level_value"));
+        Assert.Equal(3, GameObject.Find("popup_missions_list_rows").transform.childCount);
+        Play.NoScriptException();
+    }
+}
