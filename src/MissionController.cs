@@ -56,7 +56,7 @@ public class MissionController : MonoBehaviour
         IsMissionWinInTheGame = false;
 
         int value;
-        _currentValue = GetSavedValues().TryGetValue(Mission.missionID, out value) ? value : 0;
+        _currentValue = Utils.ParseValues(PlayerPrefs.GetString("ppKeyMissionsValues")).TryGetValue(Mission.missionID, out value) ? value : 0;
 
         UpdateDisplay();
     }
@@ -116,40 +116,11 @@ public class MissionController : MonoBehaviour
     {
         _currentValue = Mathf.Clamp(value, 0, Mission.missionValue);
 
-        Dictionary<int, int> values = GetSavedValues();
+        Dictionary<int, int> values = Utils.ParseValues(PlayerPrefs.GetString("ppKeyMissionsValues"));
         values[Mission.missionID] = _currentValue;
-        PlayerPrefs.SetString("ppKeyMissionsValues", FormatValues(values));
+        PlayerPrefs.SetString("ppKeyMissionsValues", Utils.FormatValues(values));
 
         UpdateDisplay();
-    }
-
-    /// <summary>
-    /// Reads "id:value#id:value..." into id → value; empty entries are skipped. The only place
-    /// that parses the saved string.
-    /// </summary>
-    private static Dictionary<int, int> GetSavedValues()
-    {
-        Dictionary<int, int> values = new Dictionary<int, int>();
-
-        foreach (string entry in PlayerPrefs.GetString("ppKeyMissionsValues").Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries))
-        {
-            string[] missionValue = entry.Split(':');
-            values[Int32.Parse(missionValue[0])] = Int32.Parse(missionValue[1]);
-        }
-
-        return values;
-    }
-
-    private static string FormatValues(Dictionary<int, int> values)
-    {
-        List<string> entries = new List<string>();
-
-        foreach (KeyValuePair<int, int> value in values)
-        {
-            entries.Add(value.Key + ":" + value.Value);
-        }
-
-        return string.Join("#", entries.ToArray());
     }
 
     // display

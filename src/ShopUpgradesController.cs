@@ -35,6 +35,6 @@ public class ShopUpgradesController : MonoBehaviour
             values[upgrade.id] = _defaultValues.TryGetValue(upgrade.id, out value) ? value : 0;
         }
 
-        return UpgradeItemController.FormatValues(values);
+        return Utils.FormatValues(values);
     }
 }

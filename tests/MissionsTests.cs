@@ -8,6 +8,14 @@ public class MissionsTests
         return GameObject.Find("home_missions").GetComponent<MissionsController>();
     }
 
+    /// <summary>Buys the three rows of the home list, then collects the group's reward.</summary>
+    private static void CompleteGroup()
+    {
+        for (int row = 1; row <= 3; row++) Play.Tap("mission_row(Clone)#" + row);
+        Play.Wait(2f);
+        Play.Tap("home_missions_badge");
+    }
+
     private static void ReopenHome()
     {
         Play.Tap("bt_options");
@@ -58,12 +66,8 @@ public class MissionsTests
     public void CompletingGroupOneUnlocksTheLevelTwoSkin()
     {
         Play.Boot(beforeStart: () => PlayerPrefs.SetInt("ppKeyCoins", 600));
-        for (int row = 1; row <= 3; row++) Play.Tap("mission_row(Clone)#" + row);
-        Play.Wait(2f);
-        Assert.True(Play.Shown("home_missions_badge"));
+        CompleteGroup();
         Assert.Contains(SoundManager.Instance.gameObject.GetComponentsInChildren<AudioSource>(), a => a.clip != null && a.clip.name == "pop_level");
-
-        Play.Tap("home_missions_badge");
         Assert.Equal(2, PlayerPrefs.GetInt("ppKeyMissionsLevel"));
         Assert.Equal(2, PlayerPrefs.GetInt("ppKeyMissionsGroup"));
         Assert.True(ShopCustomizationController.IsUnlocked(3));
@@ -86,9 +90,7 @@ public class MissionsTests
             PlayerPrefs.SetInt("ppKeyMissionsLevel", 2);
             PlayerPrefs.SetInt("ppKeyCoins", 600);
         });
-        for (int row = 1; row <= 3; row++) Play.Tap("mission_row(Clone)#" + row);
-        Play.Wait(1f);
-        Play.Tap("home_missions_badge");
+        CompleteGroup();
 
         Assert.Equal("+" + Constants.missionsGroupReward[2], Play.Text("home_missions_badge_label"));
         Play.Wait(7f);
@@ -106,9 +108,7 @@ public class MissionsTests
             PlayerPrefs.SetInt("ppKeyMissionsLevel", 4);
             PlayerPrefs.SetInt("ppKeyCoins", 600);
         });
-        for (int row = 1; row <= 3; row++) Play.Tap("mission_row(Clone)#" + row);
-        Play.Wait(1f);
-        Play.Tap("home_missions_badge");
+        CompleteGroup();
 
         Assert.True(Play.Shown("home_missions_earning_upgrade"));
         Play.Wait(7f);
@@ -126,9 +126,7 @@ public class MissionsTests
             PlayerPrefs.SetInt("ppKeyCoins", 600);
             PlayerPrefs.SetString("ppKeyMissionsValues", "1:3#2:5#3:0");
         });
-        for (int row = 1; row <= 3; row++) Play.Tap("mission_row(Clone)#" + row);
-        Play.Wait(1f);
-        Play.Tap("home_missions_badge");
+        CompleteGroup();
         Play.Wait(7f);
 
         Assert.Equal(1, PlayerPrefs.GetInt("ppKeyMissionsGroup"));
