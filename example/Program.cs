@@ -15,7 +15,7 @@ public static class Program
     {
         Scenes.Start();
         Host.Run(2f, Frame);
-        Console.WriteLine("> commands: tap <object>, wait <seconds>, online on|off, show, quit");
+        Console.WriteLine("> commands: tap <object>, press <control>, wait <seconds>, online on|off, show, quit");
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
@@ -31,6 +31,8 @@ public static class Program
         {
             case "tap":
                 return Tap(arg) ? "tapped " + arg : "nothing to tap: " + arg;
+            case "press":
+                return Press(arg, true) && Press(arg, false) ? "pressed " + arg : "nothing to press: " + arg;
             case "wait":
                 Host.Run(float.Parse(arg, CultureInfo.InvariantCulture), Frame);
                 return "waited " + arg + " s";
@@ -40,7 +42,7 @@ public static class Program
             case "show":
                 return Show();
             default:
-                return "commands: tap <object>, wait <seconds>, online on|off, show, quit";
+                return "commands: tap <object>, press <control>, wait <seconds>, online on|off, show, quit";
         }
     }
 
@@ -58,6 +60,20 @@ public static class Program
             CanvasGroup group = button.GetComponentInParent<CanvasGroup>();
             if (group != null && (!group.interactable || group.alpha <= 0f)) continue;
             button.onClick.Invoke();
+            Host.Step(Frame);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>Presses (down) or releases (up) a game control as a finger would: a hidden one does nothing.</summary>
+    public static bool Press(string name, bool down)
+    {
+        foreach (Controls control in Find<Controls>())
+        {
+            if (control.name != name || !control.isActiveAndEnabled) continue;
+            if (down) control.OnPointerDown();
+            else control.OnPointerUp();
             Host.Step(Frame);
             return true;
         }

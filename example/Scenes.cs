@@ -61,6 +61,7 @@ public static class Scenes
 
         BuildMenu(menu);
         BuildPlay(game, menu, uiGame, canvasGame);
+        BuildGameplay(game, uiGame, canvasGame, menu);
 
         StoreItemsManager store = Build.Obj("_store").AddComponent<StoreItemsManager>();
         store.gameObject.AddComponent<StorePlatformManager>();
@@ -248,10 +249,6 @@ public static class Scenes
         game.title = Build.Panel("title", canvasGame);
         game.uiGame = Build.Panel("ui_game", uiGame, false);
         game.btnPause = Build.Btn("bt_pause", game.uiGame, game.SetPause).gameObject;
-        game.btnLeft = Build.Add<Controls>("bt_left", game.uiGame);
-        game.btnRight = Build.Add<Controls>("bt_right", game.uiGame);
-        game.btnUp = Build.Add<Controls>("bt_up", game.uiGame);
-        game.btnDown = Build.Add<Controls>("bt_down", game.uiGame);
         game.canvasLoader = Build.Panel("game_loader", uiGame, false);
         game.birdLoader = Build.Panel("bird_loader", uiGame, false);
         game.tutorial = Build.Add<HelperTutorial>("tutorial", uiGame, false);
@@ -260,24 +257,141 @@ public static class Scenes
         game.itemsContainer = Build.Obj("items", g);
         game.popupMissions = PopupMissions(uiGame, game, menu);
 
-        game.playerObject = Build.Obj("game_player", canvasGame, false);
-        game.playerObject.AddComponent<PlayerController>();
-        game.supports = new GameObject[5];
-        for (int i = 0; i < 5; i++)
-        {
-            game.supports[i] = Build.Obj("support_" + i, canvasGame, false);
-            game.supports[i].AddComponent<SupportController>();
-        }
-        BackgroundController background = Build.Obj("game_background", canvasGame).AddComponent<BackgroundController>();
-        background.background1_1 = Build.Obj("background1_1", background.gameObject);
-        background.background1_2 = Build.Obj("background1_2", background.gameObject);
-
         MissionsController missions = Build.Add<HelperTexts>("game_missions", g).gameObject.AddComponent<MissionsController>();
         // The game's own list only counts progress: it is never seen.
         missions.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
         missions.missionsContainer = Build.Panel("game_missions_list", missions.gameObject);
         missions.prefab = MissionRow();
         game.missionsController = missions;
+    }
+
+    /// <summary>
+    /// The playing field: controls, player, supports, background, item prefabs, the round clip, the
+    /// mode objects, the tutorial's step objects and the revive pop-up.
+    /// </summary>
+    private static void BuildGameplay(GameController game, GameObject uiGame, GameObject canvasGame, MenuController menu)
+    {
+        game.btnLeft = Control("bt_left", game.uiGame, Controls.Direction.Left);
+        game.btnRight = Control("bt_right", game.uiGame, Controls.Direction.Right);
+        game.btnUp = Control("bt_up", game.uiGame, Controls.Direction.Up);
+        game.btnDown = Control("bt_down", game.uiGame, Controls.Direction.Down);
+
+        // The player: its character clip, and the shield and magnet it wears, which throw debris.
+        game.playerObject = Build.Obj("game_player", canvasGame, false);
+        PlayerController player = game.playerObject.AddComponent<PlayerController>();
+        GameObject character = Build.Obj("character", game.playerObject);
+        character.AddComponent<CharacterAnimController>();
+        Clip(character, ("idle", 0, 29, true), ("jump", 30, 49, true), ("stomp", 50, 59, false), ("dead", 60, 89, false));
+        GameObject dead = Build.Prefab("dead");
+        dead.AddComponent<SpriteRenderer>();
+        DeadController deadController = dead.AddComponent<DeadController>();
+        deadController.shieldPieces = Sprites("shield_piece", 3);
+        deadController.magnetPieces = Sprites("magnet_piece", 3);
+        player.prefabShield = Build.Prefab("bonus_shield");
+        BonusShieldController shield = player.prefabShield.AddComponent<BonusShieldController>();
+        shield.prefabDead = dead;
+        shield.shieldOffSound = new AudioClip { name = "shield_off" };
+        Clip(Build.Obj("clip", player.prefabShield), ("collect", 0, 14, false), ("idle", 15, 44, true), ("broken", 45, 59, false));
+        player.prefabMagnet = Build.Prefab("bonus_magnet");
+        BonusMagnetController magnet = player.prefabMagnet.AddComponent<BonusMagnetController>();
+        magnet.prefabDead = dead;
+        magnet.magnetOffSound = new AudioClip { name = "magnet_off" };
+        Clip(Build.Obj("clip", player.prefabMagnet), ("idle", 0, 29, true), ("broken", 60, 75, false));
+
+        game.supports = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+        {
+            game.supports[i] = Build.Obj("support_" + i, canvasGame, false);
+            game.supports[i].transform.position = new Vector3(i * ItemController.LaneWidth, 0f, 0f);
+            game.supports[i].AddComponent<Animator>();
+            game.supports[i].AddComponent<SupportController>();
+        }
+
+        BackgroundController background = Build.Obj("game_background", canvasGame).AddComponent<BackgroundController>();
+        background.background1_1 = Build.Obj("background1_1", background.gameObject);
+        background.background1_1.AddComponent<SpriteRenderer>();
+        background.background1_2 = Build.Obj("background1_2", background.gameObject);
+        background.background1_2.AddComponent<SpriteRenderer>();
+        background.rainPrefab = Build.Prefab("rain_env");
+        background.snowPrefab = Build.Prefab("snow_env");
+        background.candyPrefab = Build.Prefab("candy_env");
+        background.fireflyPrefab = Build.Prefab("firefly_env");
+
+        game.prefabItemCoin = Item("item_coin");
+        game.prefabItemCoinX2 = Item("item_coin_x2");
+        game.prefabItemCoin2 = Item("item_diamond");
+        game.prefabItemPanda = Item("item_panda");
+        game.prefabItemPandaDown = Item("item_panda_down");
+        game.prefabItemPandaBad = Item("item_panda_bad");
+        game.prefabItemPandaFurry = Item("item_panda_furry");
+        game.prefabItemBonusShield = Item("item_bonus_shield");
+        game.prefabItemBonusMagnet = Item("item_bonus_magnet");
+        game.prefabItemBonusFever = Item("item_bonus_fever");
+        game.prefabItemBonusFurry = Item("item_bonus_furry");
+
+        // The round clip: the next round (its number pops on frame 25, play resumes on 58), then
+        // the three skip segments.
+        game.prebabRound = Build.Obj("round", uiGame, false);
+        Clip(Build.Obj("clip", game.prebabRound), ("round", 0, 58, false), ("skip5", 59, 123, false), ("skip10", 124, 202, false), ("skip15", 203, 292, false));
+
+        game.modeBackground = Build.Obj("mode_background", canvasGame, false);
+        game.modeRenderer = game.modeBackground.AddComponent<SpriteRenderer>();
+        game.rendererModeFever = new Sprite { name = "mode_fever" };
+        game.rendererModeFurry = new Sprite { name = "mode_furry" };
+        game.feverTitle = Build.Panel("fever_title", uiGame, false);
+        game.furryTitle = Build.Panel("furry_title", uiGame, false);
+        game.furryTitleEnd = Build.Panel("furry_title_end", uiGame, false);
+
+        HelperTutorial tutorial = game.tutorial;
+        tutorial.step2 = Build.Panel("tutorial_step2", tutorial.gameObject, false);
+        tutorial.step4 = Build.Panel("tutorial_step4", tutorial.gameObject, false);
+        tutorial.step6 = Build.Panel("tutorial_step6", tutorial.gameObject, false);
+        tutorial.step7 = Build.Panel("tutorial_step7", tutorial.gameObject, false);
+        tutorial.step10 = Build.Panel("tutorial_step10", tutorial.gameObject, false);
+        tutorial.step12 = Build.Panel("tutorial_step12", tutorial.gameObject, false);
+        tutorial.step13 = Build.Panel("tutorial_step13", tutorial.gameObject, false);
+        tutorial.step14 = Build.Panel("tutorial_step14", tutorial.gameObject, false);
+
+        // The revive pop-up.
+        game.popupRevive = Build.Panel("popup_revive", menu.gameObject, false);
+        GameObject pr = game.popupRevive;
+        PopupRevive revive = pr.AddComponent<PopupRevive>();
+        pr.AddComponent<HelperTexts>();
+        pr.AddComponent<Animator>().AddEvent("PopupReviveClose", "PopupReviveFirstFrame");
+        revive.message = Build.Label("popup_revive_message", pr);
+        revive.yesButtonVideo = Build.Btn("bt_revive_video", pr, game.ReviveVideoAccepted).GetComponentInChildren<Text>(true);
+        revive.yesButtonVideo.transform.parent.gameObject.AddComponent<CanvasGroup>();
+        revive.yesButtonCoins = Build.Btn("bt_revive_coins", pr, game.ReviveCoinsAccepted).GetComponentInChildren<Text>(true);
+        revive.yesButtonCoins.transform.parent.gameObject.AddComponent<CanvasGroup>();
+        revive.noButton = Build.Btn("bt_revive_no", pr, game.ReviveCancelled).GetComponentInChildren<Text>(true);
+    }
+
+    private static Controls Control(string name, GameObject parent, Controls.Direction direction)
+    {
+        Controls control = Build.Picture(name, parent).gameObject.AddComponent<Controls>();
+        control.direction = direction;
+        return control;
+    }
+
+    /// <summary>An item prefab: its ItemController and the mark shown while the tutorial points at it.</summary>
+    private static GameObject Item(string name)
+    {
+        GameObject item = Build.Prefab(name);
+        item.AddComponent<ItemController>().highlight = Build.Obj("highlight", item, false);
+        return item;
+    }
+
+    private static void Clip(GameObject go, params (string name, uint first, uint last, bool loop)[] sequences)
+    {
+        GAF.Core.GAFMovieClip clip = go.AddComponent<GAF.Core.GAFMovieClip>();
+        foreach (var s in sequences) clip.RegisterSequence(s.name, s.first, s.last, s.loop);
+    }
+
+    private static Sprite[] Sprites(string name, int count)
+    {
+        Sprite[] sprites = new Sprite[count];
+        for (int i = 0; i < count; i++) sprites[i] = new Sprite { name = name + "_" + i };
+        return sprites;
     }
 
     private static GameObject PopupMissions(GameObject parent, GameController game, MenuController menu)

@@ -562,7 +562,7 @@ public class GameController : GameSocleController
             {
                 Time.timeScale = 1;
                 tutorial.Hide();
-                if (_items.Count > 1) (_items[1] as ItemController).IsTutorial = false;
+                if (_items.Count > 0) (_items[0] as ItemController).IsTutorial = false;
                 if (_tutorialStep == 9)
                 {
                     if (_isNewControls)
@@ -1279,11 +1279,11 @@ public class GameController : GameSocleController
 				itemType = ItemType.Coin2;
 				item = Instantiate (prefabItemCoin2);
 			} else if (_changeCoinValueDuration > 0) {
-				itemType = ItemType.Coin;
-				item = Instantiate (prefabItemCoin);
-			} else { 
 				itemType = ItemType.CoinX2;
 				item = Instantiate (prefabItemCoinX2);
+			} else { 
+				itemType = ItemType.Coin;
+				item = Instantiate (prefabItemCoin);
 			}
             item.transform.SetParent(itemsContainer.transform);
 
@@ -2316,14 +2316,14 @@ public class GameController : GameSocleController
                 // Coin
 				ItemType itemType;
 				GameObject item;
-				// A positive _changeCoinValueDuration gives the plain Coin prefab, and zero or
-				// less gives CoinX2. The same branch order appears in CreateCoin.
+				// While the Coin X2 upgrade runs (_changeCoinValueDuration positive) coins are
+				// CoinX2, otherwise plain. The same branch order appears in CreateCoin.
 				if (_changeCoinValueDuration > 0) {
-					itemType = ItemType.Coin;
-					item = Instantiate (prefabItemCoin);
-				} else {
 					itemType = ItemType.CoinX2;
 					item = Instantiate (prefabItemCoinX2);
+				} else {
+					itemType = ItemType.Coin;
+					item = Instantiate (prefabItemCoin);
 				}
                 item.transform.SetParent(itemsContainer.transform);
 

@@ -36,19 +36,6 @@ public class PopupMissions : MonoBehaviour {
 		title.text = Localization.GetText("ui.popupMissionsTitle").ToUpper();
         playButton.text = Localization.GetText("ui.popupButtonPlay").ToUpper();
         skipStartRoundButton.text = Localization.GetText("ui.popupButtonSkipStartRound").ToUpper();
-        // Skipping needs at least 50 coins. Interactability is only updated while the skip button
-        // is already shown.
-        if (PlayerPrefs.GetInt("ppKeyCoins") < 50 && btn_skip.activeSelf) {
-            btn_skip.GetComponent<Button>().interactable = false;
-        }
-        if (PlayerPrefs.GetInt("ppKeyCoins") >= 50 && btn_skip.activeSelf) {
-            btn_skip.GetComponent<Button>().interactable = true;
-        }
-
-
-
-
-
         // Tiers by best round: 5–9 offers a skip of 5, 10–14 a skip of 10, 15 or more a skip of
         // 15. Below 5, the skip button is hidden and Play is centred.
         if (PlayerPrefs.GetInt("ppKeyBestRound" + PlayerPrefs.GetInt("ppKeyCurrentGameModeId")) >= 5 && PlayerPrefs.GetInt("ppKeyBestRound" + PlayerPrefs.GetInt("ppKeyCurrentGameModeId")) < 10)
@@ -85,6 +72,14 @@ public class PopupMissions : MonoBehaviour {
             btn_play.GetComponent<RectTransform>().anchorMax = new Vector2(0.66f, 0.315f);
         }
 
+        // Skipping needs at least 50 coins. Interactability is only updated while the skip button
+        // is shown.
+        if (PlayerPrefs.GetInt("ppKeyCoins") < 50 && btn_skip.activeSelf) {
+            btn_skip.GetComponent<Button>().interactable = false;
+        }
+        if (PlayerPrefs.GetInt("ppKeyCoins") >= 50 && btn_skip.activeSelf) {
+            btn_skip.GetComponent<Button>().interactable = true;
+        }
 
 
         StartCoroutine(LaunchMissionsAnim());

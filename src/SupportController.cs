@@ -1,22 +1,27 @@
 using UnityEngine;
 
 /// <summary>
-/// One of the supports the player stands on; it can warn, disappear and come back.
+/// One of the supports the player stands on; it can warn, disappear and come back. A hidden
+/// support is an inactive one (GameController.IsSupportIdActive).
 /// </summary>
 public class SupportController : MonoBehaviour
 {
     public void Warning()
     {
-        throw new System.NotImplementedException();
+        GetComponent<Animator>().SetTrigger("SupportWarning");
     }
 
     public void Hide()
     {
-        throw new System.NotImplementedException();
+        gameObject.SetActive(false);
     }
 
+    /// <summary>
+    /// Shows the support again, still (a reset) or with its appearing animation.
+    /// </summary>
     public void Display(bool animated)
     {
-        throw new System.NotImplementedException();
+        gameObject.SetActive(true);
+        GetComponent<Animator>().SetTrigger(animated ? "SupportAppear" : "SupportIdle");
     }
 }
