@@ -1,13 +1,14 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
 /// The host's part: builds scene 0 (the intro, StartVideo) and scene 1 (the loader, the menus and
 /// the game) in code, with the objects the scripts look up by name and their inspector fields wired.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>A new run, as a fresh start of the app: no saved values, no listeners left from an earlier run.</summary>
     public static void Start()
@@ -21,6 +22,9 @@ public static class Scenes
             }
         }
         GameController.config = null;
+        // As the project's Script Execution Order: the missions lists are built before the panels
+        // that read their rows when they open (EndGameController).
+        Host.ExecutionOrder[typeof(MissionsController)] = -100;
         Host.Scenes[0] = BuildIntro;
         Host.Scenes[1] = BuildGame;
         Host.LoadScene(0);
@@ -48,6 +52,7 @@ public static class Scenes
         GameObject canvasGame = Build.Panel("canvas_game", null, false);
         GameController game = Build.Add<GameController>("canvas_game_2", null, false);
         menu.game = game;
+        menu.uiCanvasGame = uiGame;
 
         GameLoader loader = Build.Add<GameLoader>("loader");
         loader.canvasLoader = Build.Panel("canvas_loader", loader.gameObject);
@@ -68,6 +73,8 @@ public static class Scenes
         store.loader = Build.Panel("store_loader", store.gameObject, false);
         store.noInternetPopup = loader.noInternetPopup;
         store.starterpackManager = playFab.starterPackInstance = StarterPack(menu.gameObject);
+        BuildPause(menu);
+        BuildEnd(menu, menu.panelHome.GetComponentInChildren<MissionsController>(true), menu.GetComponentInChildren<CoinsCounterController>(true), store.starterpackManager.gameObject);
     }
 
     private static StarterPackManager StarterPack(GameObject parent)
@@ -151,20 +158,18 @@ public static class Scenes
         Build.Btn("bt_shop_coins", shop, () => menu.ShopClicked(2));
         Build.Btn("bt_shop_back", shop, menu.HomeClicked);
 
-        menu.panelPause = Build.Panel("panel_pause", m, false);
-        menu.panelEnd = Build.Panel("panel_end", m, false);
     }
 
     /// <summary>A missions list with its rows, completed count, level, reward badge and reward animations.</summary>
     public static MissionsController MissionsList(string name, GameObject parent, PopupNoCoin noCoin,
-        ShopCustomizationController skins, CoinsCounterController counter, bool unlockable)
+        ShopCustomizationController skins, CoinsCounterController counter, bool unlockable, UnityAction collect = null)
     {
         MissionsController missions = Build.Add<HelperTexts>(name, parent).gameObject.AddComponent<MissionsController>();
         GameObject list = missions.gameObject;
         missions.areMissionsUnlockable = unlockable;
         missions.title = Build.Label(name + "_title", list);
         missions.missionsCompleted = Build.Label(name + "_completed", list);
-        missions.missionsCost = Build.Label(name + "_cost", list);
+        if (unlockable) missions.missionsCost = Build.Label(name + "_cost", list);
         missions.missionsContainer = Build.Panel(name + "_rows", list);
         missions.prefab = MissionRow();
         missions.popupNoCoin = noCoin?.gameObject;
@@ -173,7 +178,7 @@ public static class Scenes
         missions.canvasGroup = list.AddComponent<CanvasGroup>();
         MissionsLevel(name + "_level", list);
 
-        Button badge = Build.Btn(name + "_badge", list, () => missions.ValidGroupMissions(true));
+        Button badge = Build.Btn(name + "_badge", list, collect ?? (() => missions.ValidGroupMissions(true)));
         badge.gameObject.SetActive(false);
         Build.Label(name + "_badge_reward", badge.gameObject);
         MissionsLevel(name + "_badge_level", badge.gameObject);
@@ -201,9 +206,7 @@ public static class Scenes
         missions.animMissionsEarning = Build.Add<Animator>(name + "_win_coins", list, false).gameObject;
         missions.animMissionsEarning.GetComponent<Animator>().AddEvent("WinCoin", "EndAnimation", 3f);
         missions.animMissionsEarning.AddComponent<AnimWinCoinsController>();
-        EarningCoinsController earning = Build.Add<Animator>(name + "_earning_coins", missions.animMissionsEarning).gameObject.AddComponent<EarningCoinsController>();
-        earning.GetComponent<Animator>().AddEvent("MissionsCoinsOpen", "LastFrame", 2.5f);
-        earning.rewardSound = new AudioClip { name = "reward" };
+        EarningCoins(name + "_earning_coins", missions.animMissionsEarning).SetActive(true);
         return missions;
     }
 

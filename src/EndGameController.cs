@@ -194,14 +194,14 @@ public class EndGameController : MonoBehaviour {
 			_isLocked = true;
 			_isShopUnlocked = false;
 			_isShopClicked = true;
-			// Without the animation the finish step runs before the start step, because no
+			// Without the animation the finish step runs at once after the start step, because no
 			// animation frame event will call it later.
 			if (anim) {
 				_animator.SetTrigger ("EndClose");
 				_menu.QuitEndToShopStart(page);
 			} else {
-				_menu.QuitEndToShopFinish();
 				_menu.QuitEndToShopStart(page);
+				_menu.QuitEndToShopFinish();
 			}
 			HelperGameAnalytics.NewDesignEvent ("end:shopClicked");
 		}

@@ -16,6 +16,10 @@ public class MenuController : MonoBehaviour
     public GameObject panelPause;
     public GameObject panelEnd;
     public GameSocleController game;
+    /// <summary>
+    /// The game's own UI (canvas_ui_game), which a lost game hides.
+    /// </summary>
+    public GameObject uiCanvasGame;
 
     private int _shopPage;
 
@@ -79,6 +83,7 @@ public class MenuController : MonoBehaviour
         panelHome.SetActive(false);
         panelOptions.SetActive(false);
         panelShop.SetActive(false);
+        uiCanvasGame.SetActive(true);
         game.Show();
     }
 
@@ -141,6 +146,7 @@ public class MenuController : MonoBehaviour
 
     public void QuitEndToReplayGameStart()
     {
+        uiCanvasGame.SetActive(true);
     }
 
     public void QuitEndToReplayGameFinish()

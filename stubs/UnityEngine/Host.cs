@@ -46,6 +46,7 @@ namespace UnityEngine
             _animationEvents.Clear();
             _toDestroy.Clear();
             Scenes.Clear();
+            ExecutionOrder.Clear();
             Exceptions.Clear();
             _pendingLevel = -1;
             Loading = false;
@@ -201,11 +202,25 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The project's Script Execution Order settings: scripts of a lower order get their
+        /// messages first when objects become active together; others count as 0.
+        /// </summary>
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
+
         internal static void SyncTree(GameObject go)
         {
             if (Loading) return;
-            foreach (Component c in go._components.ToArray()) Sync(c);
-            foreach (Transform child in go.transform._children.ToArray()) SyncTree(child.gameObject);
+            var queue = new List<Component>();
+            var stack = new Stack<GameObject>();
+            stack.Push(go);
+            while (stack.Count > 0)
+            {
+                GameObject next = stack.Pop();
+                queue.AddRange(next._components);
+                for (int i = next.transform._children.Count - 1; i >= 0; i--) stack.Push(next.transform._children[i].gameObject);
+            }
+            foreach (Component c in queue.OrderBy(c => ExecutionOrder.TryGetValue(c.GetType(), out int order) ? order : 0)) Sync(c);
         }
 
         internal static void QueueDestroy(Object obj)
