@@ -73,6 +73,7 @@ public static partial class Scenes
         store.loader = Build.Panel("store_loader", store.gameObject, false);
         store.noInternetPopup = loader.noInternetPopup;
         store.starterpackManager = playFab.starterPackInstance = StarterPack(menu.gameObject);
+        BuildShop(menu, loader, store);
         BuildPause(menu);
         BuildEnd(menu, menu.panelHome.GetComponentInChildren<MissionsController>(true), menu.GetComponentInChildren<CoinsCounterController>(true), store.starterpackManager.gameObject);
     }

@@ -103,12 +103,13 @@ public class CoinsCounterController : MonoBehaviour
         // Update player prefs
         PlayerPrefs.SetInt("ppKeyCoins", _coins);
 
-        // Only negative changes are logged as spending, and they are passed as negative numbers.
+        // Only negative changes are logged as spending, as the amount spent (as EventManager
+        // reports sinks).
         if (value < 0)
         {
-            Singleton<HelperFacebookTracking>.Instance.LogSpentCredits(value, type.ToString());
+            Singleton<HelperFacebookTracking>.Instance.LogSpentCredits(Mathf.Abs(value), type.ToString());
 
-            HelperTune.SpentCredits(value, type.ToString());
+            HelperTune.SpentCredits(Mathf.Abs(value), type.ToString());
         }
     }
 

@@ -48,9 +48,6 @@ public class FreeCoinsItemController : MonoBehaviour {
 		// text
 		UpdateTexts ();
 		
-		// events
-		AddListeners ();
-		
 		// offerwall
 		if (_datas.id == 6) {
 			GetComponent<Animator>().enabled = true;

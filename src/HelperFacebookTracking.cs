@@ -7,7 +7,7 @@ using Facebook.Unity;
 public class HelperFacebookTracking : Singleton<HelperFacebookTracking>
 {
     /// <summary>
-    /// value is passed as the caller gives it (negative for a spend).
+    /// value is the amount spent, a positive number.
     /// </summary>
     public void LogSpentCredits(int value, string type)
     {

@@ -104,13 +104,40 @@ public class HelperPlayFab : MonoBehaviour
         }, null);
     }
 
+    /// <summary>
+    /// Credits a product paid with real money: the coins of its bundle in the store it is sold in
+    /// go through EventManager, to the balance and to PlayFab (the doubler has none). The starter
+    /// pack also gives what RestorePack gives.
+    /// </summary>
     public void StartPlayFabPurchaseHack(string productId, string storeId)
     {
-        throw new System.NotImplementedException();
+        PlayFabClientAPI.GetStoreItems(new GetStoreItemsRequest { CatalogVersion = "Customizations", StoreId = storeId },
+        result => {
+            foreach (StoreItem item in result.Store)
+            {
+                if (item.ItemId == productId && playfabItems[productId].Bundle != null)
+                {
+                    EventManager.UpdateCoin((int)playfabItems[productId].Bundle.BundledVirtualCurrencies["CO"], true, UpdateCoinType.shop);
+                }
+            }
+            if (storeId == "StarterPackStore")
+            {
+                RestorePack(productId);
+            }
+        },
+        error => {
+            Debug.Log("Got error crediting purchase " + productId + " " + error.ErrorMessage);
+        }, null);
     }
 
+    /// <summary>
+    /// What the starter pack gives besides its coins, which a restore does not give again: no
+    /// more ads, coins doubled and its skin.
+    /// </summary>
     public void RestorePack(string productId)
     {
-        throw new System.NotImplementedException();
+        PlayerPrefs.SetInt("ppKeyIsPremium", 1);
+        PlayerPrefs.SetInt("ppKeyCoinsDoubler", 2);
+        ShopCustomizationController.UnlockPack();
     }
 }

@@ -19,6 +19,9 @@ public class HelperTune : MonoBehaviour {
         // Init on Android and iOS
         Tune.Init(advertiserID, convertionKey);
 
+        // Set before the first session is measured, so that session carries the package name.
+        Tune.SetPackageName(packageName);
+
         try {
             // Measure a session on Android
             Tune.MeasureSession();
@@ -26,10 +29,6 @@ public class HelperTune : MonoBehaviour {
         catch {
             Debug.LogError("HelperTune MesureSession()");
         }
-        
-        // Set after the first session is measured, so that session is sent before the package name
-        // is applied.
-        Tune.SetPackageName(packageName);
         
         // Measure a login event
         TuneEvent loginEvent = new TuneEvent("LOGIN");

@@ -1,10 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The free coins shop page.
+/// The free coins shop page: one FreeCoinsItemController per entry of datas.
 /// </summary>
 public class ShopFreeCoinsController : MonoBehaviour
 {
+    public FreeCoinsData[] datas;
+    public GameObject prefab;
+    public GameObject noInternetPopup;
+
     /// <summary>
     /// Keys FreeCoinsItemController sets to the item's coins on the first tap of a social link.
     /// </summary>
@@ -16,6 +20,20 @@ public class ShopFreeCoinsController : MonoBehaviour
         "ppKeyShareReward",
         "ppKeyLinkStoreReward"
     };
+
+    /// <summary>
+    /// The prefab is inactive: each item is enabled once InitWithDatas has given it its data.
+    /// </summary>
+    void Start()
+    {
+        foreach (FreeCoinsData data in datas)
+        {
+            GameObject obj = Instantiate(prefab);
+            obj.transform.SetParent(transform);
+            obj.GetComponent<FreeCoinsItemController>().InitWithDatas(data);
+            obj.SetActive(true);
+        }
+    }
 
     /// <summary>
     /// Credits each reward still waiting (a value above 0) and sets it to -1: paid. -1 is not 0,
@@ -36,6 +54,6 @@ public class ShopFreeCoinsController : MonoBehaviour
 
     public void DisplayNoInternetPopup()
     {
-        throw new System.NotImplementedException();
+        noInternetPopup.SetActive(true);
     }
 }

@@ -20,17 +20,21 @@ public class StorePlatformManager : MonoBehaviour
     {
         GoogleIABManager.queryInventorySucceededEvent += QueryInventorySucceeded;
         GoogleIABManager.queryInventoryFailedEvent += QueryInventoryFailed;
+        GoogleIABManager.purchaseSucceededEvent += PurchaseSucceeded;
+        GoogleIABManager.purchaseFailedEvent += PurchaseFailed;
     }
 
     void OnDisable()
     {
         GoogleIABManager.queryInventorySucceededEvent -= QueryInventorySucceeded;
         GoogleIABManager.queryInventoryFailedEvent -= QueryInventoryFailed;
+        GoogleIABManager.purchaseSucceededEvent -= PurchaseSucceeded;
+        GoogleIABManager.purchaseFailedEvent -= PurchaseFailed;
     }
 
     /// <summary>
     /// Answer to StoreItemsManager's product query: the store is ready, with the prices of the
-    /// products the billing service knows.
+    /// products the billing service knows. A starter pack the player already owns is restored.
     /// </summary>
     private void QueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
     {
@@ -42,6 +46,14 @@ public class StorePlatformManager : MonoBehaviour
         if (skus.Count > 0)
         {
             StoreItemsManager.instance.currencyCodeISO = skus[0].priceCurrencyCode;
+        }
+
+        foreach (GooglePurchase purchase in purchases)
+        {
+            if (purchase.productId == HelperPlayFab.instance.starterPackInstance.starterPackId)
+            {
+                StoreItemsManager.instance.CompletePurchase(purchase.productId, true);
+            }
         }
 
         StoreItemsManager.instance.isStoreInited = true;
@@ -75,6 +87,17 @@ public class StorePlatformManager : MonoBehaviour
 
     public void InitPurchase(string productId)
     {
-        throw new System.NotImplementedException();
+        GoogleIAB.purchaseProduct(productId);
+    }
+
+    // Only a paid purchase is credited; a failed or cancelled one leaves everything as it was.
+    private void PurchaseSucceeded(GooglePurchase purchase)
+    {
+        StoreItemsManager.instance.CompletePurchase(purchase.productId, false, purchase.originalJson, purchase.signature);
+    }
+
+    private void PurchaseFailed(string error, int response)
+    {
+        Debug.Log("Purchase failed " + error + " (" + response + ")");
     }
 }

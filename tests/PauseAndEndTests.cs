@@ -217,7 +217,7 @@ public class PauseAndEndTests
             Play.Wait(1.5f);
             Assert.Equal(game >= 5 ? 1 : 0, adMob.interstitialsShown);
             Assert.Equal(game == 6, Play.Shown("popup_starter_pack"));
-            if (game == 6) Object.FindObjectOfType<StarterPackManager>().ClosePopup(false);
+            if (game == 6) Play.Tap("bt_starter_pack_close");
         }
         Play.NoScriptException();
     }

@@ -22,7 +22,7 @@ namespace PlayFab
                         DisplayName = "Starter pack",
                         Bundle = new CatalogItemBundleInfo { BundledVirtualCurrencies = new Dictionary<string, uint> { { "CO", 1000 } } }
                     },
-                    CoinsPack("com.privavel.tanoo.coinspack1full", "+500", 500),
+                    CoinsPack("com.privavel.tanoo.coinspack1full", "+200", 200),
                     CoinsPack("com.privavel.tanoo.coinspack2full", "+1500", 1500),
                     CoinsPack("com.privavel.tanoo.coinspack3full", "+4000", 4000),
                     new CatalogItem { ItemId = "com.privavel.tanoo.coinsdoubler", DisplayName = "COINS x2" }
