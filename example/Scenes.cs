@@ -81,7 +81,7 @@ public static partial class Scenes
     private static StarterPackManager StarterPack(GameObject parent)
     {
         StarterPackManager pack = Build.Add<StarterPackManager>("popup_starter_pack", parent, false);
-        pack.gameObject.AddComponent<Animator>();
+        pack.gameObject.AddComponent<Animator>().AddEvent("PopupStarterPackClose", "PopupQuitFirstFrame");
         GameObject p = pack.gameObject;
         pack.title = Build.Label("starter_pack_title", p);
         pack.pack1 = Build.Label("starter_pack_1", p);
@@ -92,6 +92,8 @@ public static partial class Scenes
         pack.buyNewCost = Build.Label("starter_pack_new_cost", p);
         pack.buyMessageButton = Build.Label("starter_pack_buy", p);
         pack.buyOffer = Build.Label("starter_pack_offer", p);
+        Build.Btn("bt_starter_pack_buy", p, pack.PurchaseStarterPackOnClick);
+        Build.Btn("bt_starter_pack_close", p, () => pack.ClosePopup(true));
         return pack;
     }
 

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The host's part for the shop: the coins page (coin packs and free coins), the skin tiles, the
-/// starter pack's buttons, the no-internet pop-up and the store's coins animation.
+/// no-internet pop-up and the store's coins animation.
 /// </summary>
 public static partial class Scenes
 {
@@ -18,7 +18,6 @@ public static partial class Scenes
     private static void BuildShop(MenuController menu, GameLoader loader, StoreItemsManager store)
     {
         GameObject noInternet = PopupNoInternet(loader.noInternetPopup);
-        StarterPackButtons(store.starterpackManager);
 
         CoinsPage(menu.shopPages[2]);
         FreeCoinsPage(Build.Panel("shop_free_coins", menu.shopPages[2]), noInternet);
@@ -110,13 +109,6 @@ public static partial class Scenes
         item.panelLevel = Build.Panel("skin_level", tile);
         item.levelValue = Build.Label("skin_level_value", item.panelLevel);
         return tile;
-    }
-
-    private static void StarterPackButtons(StarterPackManager pack)
-    {
-        pack.GetComponent<Animator>().AddEvent("PopupStarterPackClose", "PopupQuitFirstFrame");
-        Build.Btn("bt_starter_pack_buy", pack.gameObject, pack.PurchaseStarterPackOnClick);
-        Build.Btn("bt_starter_pack_close", pack.gameObject, () => pack.ClosePopup(true));
     }
 
     /// <summary>The loader's no-internet pop-up (shared by the store and the free coins page).</summary>
