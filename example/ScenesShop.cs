@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The host's part for the shop: the coins page (coin packs and free coins), the skin tiles, the
-/// no-internet pop-up and the store's coins animation.
+/// upgrade rows, the no-internet pop-up and the store's coins animation.
 /// </summary>
 public static partial class Scenes
 {
@@ -27,6 +27,10 @@ public static partial class Scenes
         skins.prefab = SkinTile();
         skins.popupNoCoin = menu.GetComponentInChildren<PopupNoCoin>(true).gameObject;
         skins.starterPack = store.starterpackManager.gameObject;
+
+        ShopUpgradesController upgrades = menu.shopPages[1].AddComponent<ShopUpgradesController>();
+        upgrades.container = upgrades.gameObject;
+        upgrades.prefab = UpgradeRow();
 
         store.animCoins = Build.Add<Animator>("store_win_coins", store.gameObject, false).gameObject;
         store.animCoins.GetComponent<Animator>().AddEvent("WinCoin", "EndAnimation", 2f);
@@ -109,6 +113,18 @@ public static partial class Scenes
         item.panelLevel = Build.Panel("skin_level", tile);
         item.levelValue = Build.Label("skin_level_value", item.panelLevel);
         return tile;
+    }
+
+    private static GameObject UpgradeRow()
+    {
+        GameObject row = Build.Prefab("upgrade_row");
+        UpgradeItemController item = row.AddComponent<UpgradeItemController>();
+        item.icon = Build.Picture("upgrade_icon", row);
+        item.nameValue = Build.Label("upgrade_name", row);
+        item.upgradeValue = Build.Label("upgrade_value", row);
+        item.panelLevel = Build.Panel("upgrade_level", row);
+        item.levelValue = Build.Label("upgrade_level_value", item.panelLevel);
+        return row;
     }
 
     /// <summary>The loader's no-internet pop-up (shared by the store and the free coins page).</summary>

@@ -113,11 +113,11 @@ public class ShopCustomizationController : MonoBehaviour
     }
 
     /// <summary>
-    /// The skin worn (by default id 0) is unlocked too.
+    /// The default skin (id 0, worn on a new install) is owned from the start.
     /// </summary>
     public static bool IsUnlocked(int id)
     {
-        return id == PlayerPrefs.GetInt("ppKeyCurrentCustomizationId")
+        return id == 0
             || ("#" + PlayerPrefs.GetString("ppKeyUnlockedCustomizations") + "#").Contains("#" + id + "#");
     }
 

@@ -72,17 +72,16 @@ public class StorePlatformManager : MonoBehaviour
         GameLoader.instance.isBillingLoaded = true;
     }
 
-    // A product the billing service does not know has no price: empty, and 0 micros.
+    // A product the store has not priced has no price: asking for it fails, and the callers keep
+    // the price they already show.
     public string GetFormattedPrice(string productId)
     {
-        GoogleSkuInfo sku;
-        return productId != null && _skus.TryGetValue(productId, out sku) ? sku.price : string.Empty;
+        return _skus[productId].price;
     }
 
     public long GetMicroPrice(string productId)
     {
-        GoogleSkuInfo sku;
-        return productId != null && _skus.TryGetValue(productId, out sku) ? sku.priceAmountMicros : 0;
+        return _skus[productId].priceAmountMicros;
     }
 
     public void InitPurchase(string productId)

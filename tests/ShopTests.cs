@@ -39,7 +39,7 @@ public class ShopTests
         Assert.True(Play.Shown("store_loader"));
         Assert.True(StoreItemsManager.instance.isStoreInited);
         Assert.Equal("+200", Packs()[0].coinsValue.text);
-        Assert.Equal("", Packs()[0].priceValue.text);
+        Assert.Equal(new[] { "1,99\u00A0€", "4,99\u00A0€", "9,99\u00A0€", "2,99\u00A0€" }, Packs().Select(p => p.priceValue.text));
 
         int playFab = PlayFabTitle.virtualCurrency["CO"];
         Play.Tap("coins_pack#1");
@@ -50,12 +50,23 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheStarterPackShowsItsOwnPriceBeforeTheStoreAnswers()
+    {
+        Play.Boot();
+        Play.Tap("bt_shop");
+        Play.Tap("skin_tile(Clone)#9");
+        Assert.Equal("3,99 €", Play.Text("starter_pack_new_cost"));
+        Play.NoScriptException();
+    }
+
+    [Fact]
     public void TheStarterPackOpensFromItsSkinWithItsTextsAndAnUnpaidBuyCloses()
     {
         Play.Boot(online: true);
         Play.Tap("bt_shop");
         Play.Tap("skin_tile(Clone)#9");
 
+        Assert.Equal("3,99\u00A0€", Play.Text("starter_pack_new_cost"));
         Assert.Equal("STARTER PACK", Play.Text("starter_pack_title"));
         Assert.Equal("1000 coins", Play.Text("starter_pack_4"));
         Assert.Equal("SPECIAL OFFER", Play.Text("starter_pack_offer"));
@@ -117,6 +128,31 @@ public class ShopTests
         Assert.True(Play.Shown("popup_no_coin"));
         Assert.False(ShopCustomizationController.IsUnlocked(2));
         Assert.Equal(100, Coins());
+
+        Assert.False(tiles[0].panelCoin.activeSelf);
+        Play.Tap("skin_tile(Clone)#1");
+        Assert.Equal(0, PlayerPrefs.GetInt("ppKeyCurrentCustomizationId"));
+        Assert.Equal(100, Coins());
+        Play.NoScriptException();
+    }
+
+    [Fact]
+    public void TheUpgradesPageListsEachUpgradeLockedUntilItsLevel()
+    {
+        Play.Boot(beforeStart: () => PlayerPrefs.SetInt("ppKeyMissionsLevel", 5));
+        Play.Tap("bt_shop");
+        Play.Tap("bt_shop_upgrades");
+        UpgradeItemController[] rows = Program.Find<UpgradeItemController>();
+        Assert.Equal(new[] { "FEVER MODE", "FURRY MODE", "DIAMOND POINT", "HIDE SUPPORT", "MAGNET", "COIN X2" }, rows.Select(r => r.nameValue.text));
+        Assert.Equal(new[] { "8", "8", "5", "5", "10", "0" }, rows.Select(r => r.upgradeValue.text));
+        Assert.Equal("upgrade-icon-3", rows[2].icon.sprite.name);
+        Assert.Equal(new[] { false, false, true, true, false, true }, rows.Select(r => r.panelLevel.activeSelf));
+        Assert.Equal("LEVEL 15", rows[5].levelValue.text);
+
+        PlayerPrefs.SetInt("ppKeyMissionsLevel", 15);
+        Play.Tap("bt_shop_skins");
+        Play.Tap("bt_shop_upgrades");
+        Assert.False(rows[5].panelLevel.activeSelf);
         Play.NoScriptException();
     }
 
@@ -209,7 +245,7 @@ public class ShopRulesTests
             Assert.Equal(playFab + 200, PlayFabTitle.virtualCurrency["CO"]);
             Assert.Contains(GameAnalytics.events, e => e.StartsWith("business") && e.Contains("CoinsPack com.privavel.tanoo.coinspack1full store"));
             Assert.StartsWith("event PURCHASE", Tune.log.Last());
-            Assert.StartsWith("purchase 0", FB.events.Last());
+            Assert.StartsWith("purchase 1.99 EUR", FB.events.Last());
 
             Play.Tap("coins_pack#4");
             Assert.Equal(2, PlayerPrefs.GetInt("ppKeyCoinsDoubler"));
