@@ -1,11 +1,13 @@
 using System;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The host: plays the part of the Unity player. It starts the game (scene 0, then scene 1) and
-/// reads commands: tap &lt;object&gt;, wait &lt;seconds&gt;, online on|off, show, quit.
+/// The host: plays the part of the Unity player. It starts the game (scene 0, then scene 1), with
+/// the network reachable when its argument is "online", and reads commands: tap &lt;object&gt;,
+/// swipe &lt;object&gt; left|right, wait &lt;seconds&gt;, online on|off, show, quit.
 /// </summary>
 public static class Program
 {
@@ -13,14 +15,21 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        Scenes.Start();
-        Host.Run(2f, Frame);
-        Console.WriteLine("> commands: tap <object>, press <control>, wait <seconds>, online on|off, show, quit");
+        Start(args);
+        Console.WriteLine("> commands: tap <object>, press <control>, swipe <object> left|right, wait <seconds>, online on|off, show, quit");
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
             Console.WriteLine(Execute(line));
         }
+    }
+
+    /// <summary>Starts the app: "online" makes the network reachable before scene 0 starts.</summary>
+    public static void Start(string[] args)
+    {
+        Scenes.Start();
+        if (Array.IndexOf(args, "online") >= 0) Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Host.Run(2f, Frame);
     }
 
     public static string Execute(string line)
@@ -33,6 +42,9 @@ public static class Program
                 return Tap(arg) ? "tapped " + arg : "nothing to tap: " + arg;
             case "press":
                 return Press(arg, true) && Press(arg, false) ? "pressed " + arg : "nothing to press: " + arg;
+            case "swipe":
+                string[] swipe = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                return swipe.Length == 2 && Swipe(swipe[0], swipe[1]) ? "swiped " + arg : "nothing to swipe: " + arg;
             case "wait":
                 Host.Run(float.Parse(arg, CultureInfo.InvariantCulture), Frame);
                 return "waited " + arg + " s";
@@ -42,7 +54,7 @@ public static class Program
             case "show":
                 return Show();
             default:
-                return "commands: tap <object>, press <control>, wait <seconds>, online on|off, show, quit";
+                return "commands: tap <object>, press <control>, swipe <object> left|right, wait <seconds>, online on|off, show, quit";
         }
     }
 
@@ -74,6 +86,27 @@ public static class Program
             if (control.name != name || !control.isActiveAndEnabled) continue;
             if (down) control.OnPointerDown();
             else control.OnPointerUp();
+            Host.Step(Frame);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Swipes a shown object as a finger would: a third of the screen's width across its middle,
+    /// "left" or "right". A hidden one, or one that takes no drag, does nothing.
+    /// </summary>
+    public static bool Swipe(string name, string direction)
+    {
+        if (direction != "left" && direction != "right") return false;
+        foreach (MonoBehaviour target in Find<MonoBehaviour>())
+        {
+            if (target.name != name || !target.isActiveAndEnabled || !(target is IDragHandler drag)) continue;
+            float x = Screen.width / 2f, y = Screen.height / 2f;
+            var finger = new PointerEventData { pressPosition = new Vector2(x, y) };
+            finger.position = new Vector2(direction == "left" ? x - Screen.width / 3f : x + Screen.width / 3f, y);
+            drag.OnDrag(finger);
+            if (target is IEndDragHandler end) end.OnEndDrag(finger);
             Host.Step(Frame);
             return true;
         }

@@ -68,6 +68,12 @@ public class CoinsCounterController : MonoBehaviour
         _isInitialized = true;
     }
 
+    // A new scene (a reset starts the game again) brings its own counter: this one stops counting.
+    void OnDestroy()
+    {
+        EventManager.OnUpdateCoin -= AddCoins;
+    }
+
 	// Update is called once per frame
 	void Update ()
     {

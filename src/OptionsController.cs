@@ -218,9 +218,13 @@ public class OptionsController : MonoBehaviour
 
 	public void ResetClicked()
 	{
-        // Wipes every saved setting and all progress, then seeds 10000 coins.
+        // Wipes every saved setting and all progress, then seeds 10000 coins. The scripts read the
+        // saved values as the game starts, so it starts again from scene 0, as on the next launch,
+        // with the texts of the default language (Localization lives on across scenes).
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("ppKeyCoins", 10000);
+        Localization.Synchronize();
+        Application.LoadLevel(0);
 	}
 
 	#endregion

@@ -1,10 +1,11 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Horizontal pages that snap one at a time, with their pagination dots. Only the current page is
-/// shown.
+/// shown; a swipe turns one page.
 /// </summary>
-public class ScrollRectSnap : MonoBehaviour
+public class ScrollRectSnap : MonoBehaviour, IDragHandler, IEndDragHandler
 {
     public Pagination pagination;
 
@@ -40,6 +41,24 @@ public class ScrollRectSnap : MonoBehaviour
     public void MoveToComponentId(int id)
     {
         SelectComponent(id);
+    }
+
+    /// <summary>
+    /// The pages snap, so nothing follows the finger while it drags.
+    /// </summary>
+    public void OnDrag(PointerEventData eventData)
+    {
+    }
+
+    /// <summary>
+    /// A drag to the left shows the next page, to the right the previous one, clamped at the ends.
+    /// </summary>
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        float dx = eventData.position.x - eventData.pressPosition.x;
+
+        if (dx < 0) MoveToComponentId(_currentComponentId + 1);
+        else if (dx > 0) MoveToComponentId(_currentComponentId - 1);
     }
 
     private void SelectComponent(int id)

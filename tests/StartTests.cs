@@ -24,9 +24,9 @@ public class StartTests
     }
 
     [Fact]
-    public void OnlineStartTakesTheConfigAndStoreFromTheBackend()
+    public void TheExamplesOnlineArgumentTakesTheConfigAndStoreFromTheBackend()
     {
-        Play.Boot(online: true);
+        Program.Start(new[] { "online" });
 
         Assert.Equal("5", GameController.config["GAMES_BEFORE_STARTERPACK"]);
         Assert.True(StoreItemsManager.instance.isStoreInited);
@@ -158,22 +158,51 @@ public class StartTests
         Play.Tap("bt_lang");
         Assert.Equal("English", PlayerPrefs.GetString("ppKeyLanguage"));
         Assert.Equal("MUSIC", Play.Text("bt_music_label"));
-
-        Play.Tap("bt_reset");
-        Assert.Equal(10000, PlayerPrefs.GetInt("ppKeyCoins"));
         Play.NoScriptException();
     }
 
     [Fact]
-    public void TheLastTutorialPageIsReportedOnce()
+    public void ResetStartsAgainAsAFirstLaunchWith10000Coins()
+    {
+        Play.Boot(beforeStart: () =>
+        {
+            PlayerPrefs.SetInt("ppKeyMissionsGroup", 3);
+            PlayerPrefs.SetInt("ppKeyMissionsLevel", 3);
+            PlayerPrefs.SetInt("ppKeyMusic", 0);
+            PlayerPrefs.SetInt("ppKeyTutoStepByStep", 0);
+        });
+        Play.Tap("bt_options");
+        Play.Tap("bt_lang");
+        Play.Tap("bt_reset");
+        Play.Wait(2f);
+
+        Assert.Equal("10,000", Play.Text("coins"));
+        Assert.Equal(1, PlayerPrefs.GetInt("ppKeyMissionsGroup"));
+        Assert.Equal("1", Play.Text("home_missions_level_value"));
+        Assert.Equal(1, PlayerPrefs.GetInt("ppKeyMusic"));
+        Assert.Equal("TAP TO PLAY", Play.Text("tap_to_play"));
+        int logged = Tune.log.Count;
+        EventManager.UpdateCoin(-100, false, UpdateCoinType.revive);
+        Assert.Single(Tune.log.GetRange(logged, Tune.log.Count - logged));
+        Play.Tap("bt_play");
+        Play.Wait(3f);
+        Assert.True(Object.FindObjectOfType<GameController>().IsStarted);
+        Assert.Equal("A panda is coming!", Play.Text("tutorial_message"));
+        Play.NoScriptException();
+    }
+
+    [Fact]
+    public void SwipingTheTutorialPagesReportsTheLastPageOnce()
     {
         Play.Boot();
         Play.Tap("bt_options");
-        ScrollRectSnap pages = Object.FindObjectOfType<OptionsController>().tutoPanel.GetComponent<ScrollRectSnap>();
 
-        pages.MoveToComponentId(3);
-        pages.MoveToComponentId(0);
-        pages.MoveToComponentId(3);
+        for (int i = 0; i < 3; i++) Assert.True(Program.Swipe("tuto_panel", "left"));
+        Assert.Equal("COLLECT COINS AND BONUSES", Play.Text("tuto_description"));
+        Program.Swipe("tuto_panel", "left");
+        Program.Swipe("tuto_panel", "right");
+        Assert.Equal("STOMP THE PANDAS COMING FROM BELOW", Play.Text("tuto_description"));
+        Program.Swipe("tuto_panel", "left");
         Assert.Single(GameAnalytics.events, e => e.Contains("options:tutoCompleted"));
         Play.NoScriptException();
     }

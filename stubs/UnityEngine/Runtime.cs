@@ -218,6 +218,12 @@ namespace UnityEngine
             return Host.QueueLoad(index);
         }
 
+        /// <summary>Loads scene index at the end of the frame; the saved values are kept.</summary>
+        public static void LoadLevel(int index)
+        {
+            Host.QueueLoad(index);
+        }
+
         internal static void Reset()
         {
             internetReachability = NetworkReachability.NotReachable;

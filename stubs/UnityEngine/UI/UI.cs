@@ -1,5 +1,6 @@
-// Stand-ins for Unity UI: Graphic, Text, Image, Selectable, Button, GridLayoutGroup and UnityEvent.
-// Only the members the game calls. Texts keep what is shown; nothing is drawn.
+// Stand-ins for Unity UI: Graphic, Text, Image, Selectable, Button, GridLayoutGroup, UnityEvent and
+// the drag handlers with their PointerEventData. Only the members the game calls. Texts keep what
+// is shown; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,6 +8,23 @@ using UnityEngine.Events;
 namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
+
+    /// <summary>Where a finger pressed and where it is now, in screen pixels.</summary>
+    public class PointerEventData
+    {
+        public Vector2 pressPosition { get; set; }
+        public Vector2 position { get; set; }
+    }
+
+    public interface IDragHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
+
+    public interface IEndDragHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
 }
 
 namespace UnityEngine.Events
