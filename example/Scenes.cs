@@ -262,13 +262,8 @@ public static partial class Scenes
         game.resManager = Build.Obj("resources_manager", g, false);
         game.itemsContainer = Build.Obj("items", g);
         game.popupMissions = PopupMissions(uiGame, game, menu);
-
-        MissionsController missions = Build.Add<HelperTexts>("game_missions", g).gameObject.AddComponent<MissionsController>();
-        // The game's own list only counts progress: it is never seen.
-        missions.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
-        missions.missionsContainer = Build.Panel("game_missions_list", missions.gameObject);
-        missions.prefab = MissionRow();
-        game.missionsController = missions;
+        // The game counts into the home list, the one the end panel reads and rebuilds.
+        game.missionsController = menu.panelHome.GetComponentInChildren<MissionsController>(true);
     }
 
     /// <summary>

@@ -137,6 +137,24 @@ public class MissionsTests
     }
 
     [Fact]
+    public void AGameAfterGroupOneIsCompletedCountsIntoGroupTwo()
+    {
+        Play.Boot(beforeStart: () => { PlayerPrefs.SetInt("ppKeyCoins", 600); PlayerPrefs.SetInt("ppKeyTutoStepByStep", 0); });
+        CompleteGroup();
+        Play.Wait(4f);
+        Play.Tap("bt_play");
+        Play.Wait(2f);
+        Play.Tap("bt_missions_play");
+        Object.FindObjectOfType<GameController>().LoseGame(0, 0);
+        Play.Wait(2f);
+
+        Assert.True(Play.Shown("panel_end"));
+        Assert.Equal("FINISH 5 GAMES", Program.Find<MissionController>()[1].textDescription.text);
+        Assert.Equal("1/5", Program.Find<MissionController>()[1].textProgress.text);
+        Play.NoScriptException();
+    }
+
+    [Fact]
     public void SavedValuesKeepEveryOtherMission()
     {
         Play.Boot(beforeStart: () => PlayerPrefs.SetString("ppKeyMissionsValues", "1:2#2:7#5:4"));
