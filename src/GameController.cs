@@ -1576,6 +1576,8 @@ public class GameController : GameSocleController
             _createBonus = true;
             CancelInvoke("CreateCoin");
 
+			// As at the round clip's end: no spawning after the game or while it waits paused.
+			if (_items == null || _isPaused) return;
 			DynamicItem();
 
 			if (_canInvokeSupport) {
@@ -2486,7 +2488,8 @@ public class GameController : GameSocleController
 
     /// <summary>
     /// Frame 58 ends the round clip. This resumes spawning and support removal that DynamicItem
-    /// cancelled when the round began.
+    /// cancelled when the round began, but not once ClearEndGame has ended the game (items null)
+    /// nor while a game waits paused (the revive pop-up, the next game's start).
     /// </summary>
     private void EndNextRoundAnim(GAFInternal.Core.GAFBaseClip clip)
     {
@@ -2494,6 +2497,7 @@ public class GameController : GameSocleController
 		mclip.removeAllTriggers();
         _isNextRoundPlaying = false;
         prebabRound.SetActive(false);
+        if (_items == null || _isPaused) return;
         Invoke("DynamicItem", 1);
         if (_roundData.Value.canRemoveSupport) Invoke("WarningSupport", 3);
     }

@@ -232,6 +232,24 @@ public class PlayTests
         Play.NoScriptException();
     }
 
+    [Fact]
+    public void AGameLostDuringTheRoundClipSpawnsNoMoreAndItsReplayReachesTheMissionsPopup()
+    {
+        StartPlaying(() => PlayerPrefs.SetInt("ppKeyCoins", 0));
+        Drop(ItemType.PandaFurry, 12);
+        Defend(4f, () => Play.Shown("round"));
+        Drop(ItemType.Panda);
+        Play.Wait(3.5f);
+        Assert.True(Game.IsEnded);
+        Assert.False(Play.Shown("round"));
+
+        Play.Tap("bt_end_replay");
+        Play.Wait(3f);
+        Assert.True(Play.Shown("popup_missions"));
+        Assert.False(Game.IsEnded);
+        Play.NoScriptException();
+    }
+
     [Theory]
     [InlineData(ItemType.Panda, "ground", "lose")]
     [InlineData(ItemType.Panda, "air", "kill")]
