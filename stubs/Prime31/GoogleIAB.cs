@@ -33,7 +33,7 @@ namespace Prime31
             foreach (string sku in skus)
             {
                 long micros;
-                if (sku == null || !prices.TryGetValue(sku, out micros)) continue;
+                if (!prices.TryGetValue(sku, out micros)) continue;
                 // As a French Play store shows it: "1,99", a no-break space, then the currency sign.
                 string price = micros / 1000000 + "," + (micros / 10000 % 100).ToString("00") + "\u00A0€";
                 known.Add(new GoogleSkuInfo { productId = sku, price = price, priceAmountMicros = micros, priceCurrencyCode = "EUR" });
