@@ -43,6 +43,7 @@ public class EndGameController : MonoBehaviour {
 
 	private bool _isShopUnlocked;
 	private bool _isShopClicked;
+	private bool _isVideoRewarded;
 
 	private void Awake() {
 		_animator = GetComponent<Animator> ();
@@ -54,6 +55,11 @@ public class EndGameController : MonoBehaviour {
 		_adMob = GameObject.Find ("_sdk_admob").GetComponent<HelperAdMob>();
 		_playfab = GameObject.Find ("_sdk_playfab").GetComponent<HelperPlayFab> ();
 		EventManager.OnMenuNotif += UpdateShopNotif;
+	}
+
+	// A new scene (a reset starts the game again) brings its own end panel.
+	private void OnDestroy () {
+		EventManager.OnMenuNotif -= UpdateShopNotif;
 	}
 
 	private void OnEnable () {
@@ -322,7 +328,9 @@ public class EndGameController : MonoBehaviour {
 	/// </summary>
 	public void GiftVideoClicked () {
 		if (Supersonic.Agent.isRewardedVideoAvailable()) {
-			// Subscribed for one video only. The handler removes itself on close.
+			// Subscribed for one video only. The handlers are removed on close.
+			_isVideoRewarded = false;
+			SupersonicEvents.onRewardedVideoAdRewardedEvent += didRewardVideo;
 			SupersonicEvents.onRewardedVideoAdClosedEvent += didCloseInterstitial;
 			if (PlayerPrefs.GetInt ("ppKeyMusic") == 1) {
 				SoundManager.Instance.SetMusicMute (true);
@@ -334,11 +342,19 @@ public class EndGameController : MonoBehaviour {
 		}
 	}
 
+	private void didRewardVideo() {
+		_isVideoRewarded = true;
+	}
+
 	private void didCloseInterstitial() {
 		SupersonicEvents.onRewardedVideoAdClosedEvent -= didCloseInterstitial;
-		// The video reward is a fixed 50 coins and is also added on the backend.
-		EventManager.UpdateCoin (50, true, UpdateCoinType.video);
-		earningCoins.SetActive (true);
+		SupersonicEvents.onRewardedVideoAdRewardedEvent -= didRewardVideo;
+		// The video reward is a fixed 50 coins and is also added on the backend, only for a video
+		// watched to its end.
+		if (_isVideoRewarded) {
+			EventManager.UpdateCoin (50, true, UpdateCoinType.video);
+			earningCoins.SetActive (true);
+		}
 		if (PlayerPrefs.GetInt ("ppKeyMusic") == 1) {
 			SoundManager.Instance.SetMusicMute (false);
 		}

@@ -16,6 +16,7 @@ public class GameSocleController : MonoBehaviour {
 	protected MenuController _menu;
 	
 	private int _numRevive;
+	private bool _isVideoRewarded;
 	
 	protected bool _isStarted;
 	protected bool _isEnded;
@@ -170,6 +171,8 @@ public class GameSocleController : MonoBehaviour {
 
 		// The close handler is subscribed even if no video is ready, so the game stays paused
 		// until a video closes.
+		_isVideoRewarded = false;
+		SupersonicEvents.onRewardedVideoAdRewardedEvent += didRewardVideo;
 		SupersonicEvents.onRewardedVideoAdClosedEvent += didCloseInterstitial;
 		if (Supersonic.Agent.isRewardedVideoAvailable()) {
 			Supersonic.Agent.showRewardedVideo("Revive");
@@ -203,9 +206,15 @@ public class GameSocleController : MonoBehaviour {
 		}
 	}
 
+	private void didRewardVideo() {
+		_isVideoRewarded = true;
+	}
+
+	// A video closed before its end counts as declining the revive.
 	private void didCloseInterstitial() {
-		EndRevive (true);
+		if (_isVideoRewarded) EndRevive (true); else ReviveCancelled ();
 		SupersonicEvents.onRewardedVideoAdClosedEvent -= didCloseInterstitial;
+		SupersonicEvents.onRewardedVideoAdRewardedEvent -= didRewardVideo;
 		if (PlayerPrefs.GetInt ("ppKeyMusic") == 1) {
 			SoundManager.Instance.SetMusicMute (false);
 		}

@@ -26,8 +26,8 @@ public class PopupNoCoin : MonoBehaviour {
 
 	void OnEnable() {
         // Subscribed while the pop-up is enabled and removed in OnDisable, so the reward is
-        // granted only from this pop-up.
-        SupersonicEvents.onRewardedVideoAdClosedEvent += didCloseInterstitial;
+        // granted only from this pop-up, and only for a video watched to its end.
+        SupersonicEvents.onRewardedVideoAdRewardedEvent += didCloseInterstitial;
 		title.text = Localization.GetText("ui.popupNoCoinTitle").ToUpper();
         message.text = Localization.GetText("ui.popupNoCoinMessage");
         buyLabelButton.text = Localization.GetText("ui.popupButtonBuy").ToUpper();
@@ -43,7 +43,7 @@ public class PopupNoCoin : MonoBehaviour {
 	}
 
     void OnDisable() {
-        SupersonicEvents.onRewardedVideoAdClosedEvent -= didCloseInterstitial;
+        SupersonicEvents.onRewardedVideoAdRewardedEvent -= didCloseInterstitial;
     }
 
 	public void ClosePopup(bool isAnimated) {
@@ -86,7 +86,7 @@ public class PopupNoCoin : MonoBehaviour {
     }
 
     /// <summary>
-    /// Grants 50 coins whenever a rewarded video closes while this pop-up is active.
+    /// Grants 50 coins whenever a rewarded video is watched to its end while this pop-up is active.
     /// </summary>
     private void didCloseInterstitial()
     {

@@ -101,12 +101,25 @@ public class PauseAndEndTests
             Play.Tap("bt_revive_video");
             Play.Wait(1f);
             Assert.True(Game().IsPaused);
+            SupersonicEvents.RaiseRewardedVideoAdRewarded();
             SupersonicEvents.RaiseRewardedVideoAdClosed();
             Assert.False(Game().IsEnded || Game().IsPaused);
             Assert.Equal(300, PlayerPrefs.GetInt("ppKeyCoins"));
 
             Lose(30, 5);
             Assert.False(Play.Shown("popup_revive"));
+            Assert.True(Play.Shown("panel_end"));
+
+            // A video closed before its end is no revive: the game ends.
+            Play.Wait(1f);
+            Play.Tap("bt_end_replay");
+            Play.Wait(2f);
+            Play.Tap("bt_missions_play");
+            Game().LoseGame(40, 6);
+            Play.Tap("bt_revive_video");
+            SupersonicEvents.RaiseRewardedVideoAdClosed();
+            Play.Wait(0.6f);
+            Assert.True(Game().IsEnded);
             Assert.True(Play.Shown("panel_end"));
         }
         finally
@@ -167,7 +180,7 @@ public class PauseAndEndTests
     }
 
     [Fact]
-    public void TheGiftVideoGives50CoinsWhenItClosesAndShareWaitsForTheCoins()
+    public void TheGiftVideoGives50CoinsWhenWatchedToItsEndAndShareWaitsForTheCoins()
     {
         Boot();
         StartGame();
@@ -184,9 +197,18 @@ public class PauseAndEndTests
             Play.Tap("bt_end_gift");
             Assert.False(Play.Shown("bt_end_gift"));
             Assert.Equal(200, PlayerPrefs.GetInt("ppKeyCoins"));
+            SupersonicEvents.RaiseRewardedVideoAdRewarded();
             SupersonicEvents.RaiseRewardedVideoAdClosed();
             Assert.Equal(250, PlayerPrefs.GetInt("ppKeyCoins"));
             Assert.True(Play.Shown("end_earning_coins"));
+
+            Play.Tap("bt_end_replay");
+            Play.Wait(2f);
+            Play.Tap("bt_missions_play");
+            Lose(0, 0);
+            Play.Tap("bt_end_gift");
+            SupersonicEvents.RaiseRewardedVideoAdClosed();
+            Assert.Equal(250, PlayerPrefs.GetInt("ppKeyCoins"));
         }
         finally
         {

@@ -177,11 +177,16 @@ public class ShopTests
             Play.Tap("skin_tile(Clone)#2");
             Play.Tap("bt_no_coin_video");
             Assert.Equal("showRewardedVideo No_Coins", Supersonic.Agent.log.Last());
+            SupersonicEvents.RaiseRewardedVideoAdClosed();
+            Assert.Equal(200, Coins());
+            Assert.True(Play.Shown("popup_no_coin"));
+            Play.Tap("bt_no_coin_video");
         }
         finally
         {
             Supersonic.Agent.videoAvailable = false;
         }
+        SupersonicEvents.RaiseRewardedVideoAdRewarded();
         SupersonicEvents.RaiseRewardedVideoAdClosed();
         Play.Wait(0.5f);
         Assert.Equal(250, Coins());

@@ -1,10 +1,12 @@
 // Stand-in for the Supersonic SDK's SupersonicEvents: the ad events the game listens to. The SDK
-// raises them from native code; here a test raises them with the Raise... methods.
+// raises them from native code; here a test raises them with the Raise... methods (a video watched
+// to its end is rewarded before it closes).
 using System;
 using System.Collections.Generic;
 
 public static class SupersonicEvents
 {
+    public static event Action onRewardedVideoAdRewardedEvent;
     public static event Action onRewardedVideoAdClosedEvent;
     public static event Action onOfferwallInitSuccessEvent;
     public static event Action onOfferwallOpenedEvent;
@@ -13,6 +15,11 @@ public static class SupersonicEvents
     public static event Action<SupersonicError> onOfferwallInitFailEvent;
     public static event Action<SupersonicError> onOfferwallShowFailEvent;
     public static event Action<SupersonicError> onGetOfferwallCreditsFailEvent;
+
+    public static void RaiseRewardedVideoAdRewarded()
+    {
+        if (onRewardedVideoAdRewardedEvent != null) onRewardedVideoAdRewardedEvent();
+    }
 
     public static void RaiseRewardedVideoAdClosed()
     {
