@@ -43,9 +43,8 @@ public class BonusMagnetController : MonoBehaviour
     {
         if (_player.isUsingMagnet && isMagnet)
         {
-            // Counts down only while both the player and this magnet report active; once broken,
-            // isMagnet is still true, so Break is re-requested each frame after the timer hits
-            // zero.
+            // Counts down only while both the player and this magnet report active; Break clears
+            // isMagnet, so the broken sequence is started once and plays to its end.
             magnetBonusTimer -= Time.deltaTime;
             if (magnetBonusTimer <= 0)
             {
@@ -55,9 +54,9 @@ public class BonusMagnetController : MonoBehaviour
             }
         }
 
-        // Covers the player losing the magnet for another reason; Break runs every frame until the
-        // broken sequence stops and the object is destroyed.
-        if (!_player.isUsingMagnet)
+        // Covers the player losing the magnet for another reason; Break runs once, then the broken
+        // sequence stops and the object is destroyed.
+        if (!_player.isUsingMagnet && isMagnet)
         {
             Break();
         }
@@ -96,6 +95,7 @@ public class BonusMagnetController : MonoBehaviour
 
     public void Break()
     {
+        isMagnet = false;
         _clip.setSequence("broken", true);
     }
 

@@ -144,6 +144,8 @@ public class FreeCoinsItemController : MonoBehaviour {
 	/// instead.
 	/// </summary>
 	private IEnumerator OpenFacebookPage () {
+		// A pause from before this tap says nothing of the app link.
+		_leftApp = false;
 		Application.OpenURL ("fb://page/000000000000000");
 		yield return new WaitForSeconds (1f);
 		if (_leftApp) {

@@ -2157,11 +2157,10 @@ public class GameController : GameSocleController
 
         // Round thresholds are cumulative totals of player score, not per-round amounts. The gauge
         // therefore uses the difference between this round's and the previous round's maxScore.
-        if (score >= _roundData.Value.maxScore)
+        // Round 21 is the last: once reached, its threshold ends no round.
+        if (score >= _roundData.Value.maxScore && _currentRound < 21)
         {
 
-            // Round 21 is the last. Past it the counter stays at 21 and no round animation plays,
-            // but the round-complete analytics still fire each time the threshold is met.
             if (_currentRound < 21)
             {
                 NextRoundAnim();

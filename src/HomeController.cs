@@ -37,8 +37,8 @@ public class HomeController : MonoBehaviour {
     void OnEnable () {
         // with default values ?
         if (!PlayerPrefs.HasKey("ppKeyCurrentGameModeId")) PlayerPrefs.SetInt("ppKeyCurrentGameModeId", 1);
-        if (!PlayerPrefs.HasKey("ppKeyMusic")) { PlayerPrefs.SetInt("ppKeyMusic", 1); Singleton<SoundManager>.Instance.SetSoundMute(false); }
-        if (!PlayerPrefs.HasKey("ppKeySound")) { PlayerPrefs.SetInt("ppKeySound", 1); Singleton<SoundManager>.Instance.SetMusicMute(false); }
+        if (!PlayerPrefs.HasKey("ppKeyMusic")) { PlayerPrefs.SetInt("ppKeyMusic", 1); Singleton<SoundManager>.Instance.SetMusicMute(false); }
+        if (!PlayerPrefs.HasKey("ppKeySound")) { PlayerPrefs.SetInt("ppKeySound", 1); Singleton<SoundManager>.Instance.SetSoundMute(false); }
         if (!PlayerPrefs.HasKey("ppKeyUpgradesValues")) PlayerPrefs.SetString("ppKeyUpgradesValues", ShopUpgradesController.GetDefaultUpgradesValues());
         if (!PlayerPrefs.HasKey("ppKeyLanguage")) PlayerPrefs.SetString("ppKeyLanguage", SystemLanguage.English.ToString());
         
