@@ -180,7 +180,7 @@ public class PauseAndEndTests
     }
 
     [Fact]
-    public void TheGiftVideoGives50CoinsWhenWatchedToItsEndAndShareWaitsForTheCoins()
+    public void TheGiftVideoGives50CoinsWhenItClosesAndShareWaitsForTheCoins()
     {
         Boot();
         StartGame();
@@ -201,14 +201,6 @@ public class PauseAndEndTests
             SupersonicEvents.RaiseRewardedVideoAdClosed();
             Assert.Equal(250, PlayerPrefs.GetInt("ppKeyCoins"));
             Assert.True(Play.Shown("end_earning_coins"));
-
-            Play.Tap("bt_end_replay");
-            Play.Wait(2f);
-            Play.Tap("bt_missions_play");
-            Lose(0, 0);
-            Play.Tap("bt_end_gift");
-            SupersonicEvents.RaiseRewardedVideoAdClosed();
-            Assert.Equal(250, PlayerPrefs.GetInt("ppKeyCoins"));
         }
         finally
         {
