@@ -1460,7 +1460,7 @@ public class GameController : GameSocleController
 
     public bool IsSupportIdActive(int id)
     {
-        return supports[id].gameObject.activeSelf;
+        return supports[id].activeSelf;
     }
 
     private void CreateFeverItem()
@@ -1722,10 +1722,10 @@ public class GameController : GameSocleController
     	bool hasFever;
 		bool hasFury;
         {
-			int? _fever = UpgradeItemController.GetValueById(1);
-			hasFever = _fever != null && _fever > 0;
-			int? _fury = UpgradeItemController.GetValueById(2);
-			hasFury = _fury != null && _fury > 0;
+			int? feverLevel = UpgradeItemController.GetValueById(1);
+			hasFever = feverLevel != null && feverLevel > 0;
+			int? furyLevel = UpgradeItemController.GetValueById(2);
+			hasFury = furyLevel != null && furyLevel > 0;
         }
 
         int randomMode = -1;
@@ -2421,10 +2421,10 @@ public class GameController : GameSocleController
 						isMagnetOnScreen = true;
 						// Can add a coin that is already in the coins list if a magnet was active
 						// earlier. The list can hold duplicates.
-						foreach (ItemController _item in _items) {
-							if (_item != null) {
-								if (_item.ItemType == ItemType.Coin || _item.ItemType == ItemType.CoinX2 || _item.ItemType == ItemType.Coin2) {
-									coins.Add (_item.gameObject);
+						foreach (ItemController itemOnScreen in _items) {
+							if (itemOnScreen != null) {
+								if (itemOnScreen.ItemType == ItemType.Coin || itemOnScreen.ItemType == ItemType.CoinX2 || itemOnScreen.ItemType == ItemType.Coin2) {
+									coins.Add (itemOnScreen.gameObject);
 								}
 							}
 						}
@@ -2579,7 +2579,7 @@ public class GameController : GameSocleController
             string[] strCols = strRound[10].Split(';');
 			
 
-			RoundData roundData = new RoundData
+			return new RoundData
             {
                 roundID = id,
                 maxScore = maxScore,
@@ -2613,9 +2613,6 @@ public class GameController : GameSocleController
                 cols = strCols.Select(n => System.Convert.ToInt32(n)).ToArray()
 
             };
-            
-            return roundData;
-            
         }
 
         return null;
@@ -2627,10 +2624,10 @@ public class GameController : GameSocleController
     /// </summary>
     IEnumerator PopRound(float time, int step)
     {
-		GameObject o = hudRound.gameObject;
-		Vector3 originalScale = o.transform.localScale;
+		GameObject roundObject = hudRound.gameObject;
+		Vector3 originalScale = roundObject.transform.localScale;
 		Vector3 targetScale = step == 1 ? new Vector3(3, 3, 1) : new Vector3(1, 1, 1);
-		Quaternion originalRotation = step == 1 ? Quaternion.Euler(0,0, 0) : Quaternion.Euler(0, 0, 0);
+		Quaternion originalRotation = Quaternion.Euler(0, 0, 0);
 		Quaternion targetRotation = step == 1 ? Quaternion.Euler(0,0, -180) : Quaternion.Euler(0, 0, 0);
 		Text roundTxt = hudRound.GetComponent<Text>();
 		Color originalColor = roundTxt.color;
@@ -2641,8 +2638,8 @@ public class GameController : GameSocleController
 		while(time > 0.0f)
 		{
 			time -= Time.deltaTime;
-			o.transform.localScale = Vector3.Lerp(targetScale, originalScale, time/originalTime);
-			o.transform.localRotation = Quaternion.Lerp(originalRotation, targetRotation, time/originalTime);
+			roundObject.transform.localScale = Vector3.Lerp(targetScale, originalScale, time/originalTime);
+			roundObject.transform.localRotation = Quaternion.Lerp(originalRotation, targetRotation, time/originalTime);
 			roundTxt.color = Color.Lerp(targetColor, originalColor, time/originalTime);
 			yield return null;
 		}
