@@ -167,7 +167,7 @@ public class MissionsController : MonoBehaviour
             float initialPos = 1f;
             float spacing = 0.06f;
 
-            float missionHeight = (1f - ((_missions.Count + 1) * 0.06f)) / _missions.Count;
+            float missionHeight = (1f - ((_missions.Count + 1) * spacing)) / _missions.Count;
 
             float yPos = 20.0f;
 
@@ -256,12 +256,12 @@ public class MissionsController : MonoBehaviour
 		foreach(MissionData data in Constants.missions)
 		{
 			int currentValue = 0;
-			foreach(string missionsValues in missions)
+			foreach(string savedMission in missions)
 			{
-				string[] missionValue = missionsValues.Split(':');
-				if(Int32.Parse(missionValue[0]) == data.missionID) 
+				string[] idAndValue = savedMission.Split(':');
+				if(Int32.Parse(idAndValue[0]) == data.missionID) 
 				{
-					currentValue = Int32.Parse(missionValue[1]);
+					currentValue = Int32.Parse(idAndValue[1]);
 					break;
 				}
 			}
@@ -299,15 +299,15 @@ public class MissionsController : MonoBehaviour
 	/// </summary>
 	public bool[] GetMissionsWinInTheGame()
 	{
-		bool[] lockedd = new bool[3]; 
+		bool[] missionsWin = new bool[3]; 
 
 		int index = 0;
 		foreach (MissionController mission in _missions) 
 		{
-			lockedd[index++] = mission.IsMissionWinInTheGame;
+			missionsWin[index++] = mission.IsMissionWinInTheGame;
 		}
 
-		return lockedd;
+		return missionsWin;
 	}
 
 	/// <summary>
@@ -409,12 +409,12 @@ public class MissionsController : MonoBehaviour
     {
         if (_missions == null) return false;
 
-        foreach (MissionController mission1 in _missions)
+        foreach (MissionController mission in _missions)
         {
-            MissionData data = mission1.Mission;
+            MissionData data = mission.Mission;
             if (data.missionTypeID == id)
             {
-                return mission1.IsMissionCompleted();
+                return mission.IsMissionCompleted();
             }
         }
         return false;
@@ -435,7 +435,7 @@ public class MissionsController : MonoBehaviour
         // Assumes three missions per group; after the last group it wraps to group 1 and resets
         // all saved progress.
         int numMissionGroup = Constants.missions.Length / 3;
-        if ((_currentGroupID = _currentGroupID + 1) > numMissionGroup)
+        if (++_currentGroupID > numMissionGroup)
         {
             _currentGroupID = 1;
             PlayerPrefs.SetString("ppKeyMissionsValues", GetDefaultMissionsValues());
@@ -444,7 +444,7 @@ public class MissionsController : MonoBehaviour
 
         int newMissionLevel = PlayerPrefs.GetInt("ppKeyMissionsLevel");
         // Level is capped at 99, and the analytics event is sent only for levels below the cap.
-        if ((newMissionLevel = newMissionLevel + 1) > 99) 
+        if (++newMissionLevel > 99) 
         {
             newMissionLevel = 99;
         }
@@ -766,8 +766,7 @@ public class MissionsController : MonoBehaviour
             MissionData data = mission.Mission;
 			if (data.missionTypeID == id)
 			{
-                MissionData data1 = mission.Mission;
-                return data1.missionValue;
+                return data.missionValue;
 			}
 		}
 		return null;
