@@ -18,7 +18,7 @@ public class Rating : MonoBehaviour {
 			NPBinding.Utility.RateMyApp.SetTextValues(Localization.GetText("dialog.rateTitle"), Localization.GetText("dialog.rateMessage"),
 				Localization.GetText("dialog.rateLaterButton"), Localization.GetText("dialog.rateItButton"), Localization.GetText("dialog.rateNeverButton"));
 
-			NPBinding.Utility.RateMyApp.AskForReviewDve();
+			NPBinding.Utility.RateMyApp.AskForReviewNow();
 		}
 	}
 }

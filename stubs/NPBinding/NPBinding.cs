@@ -39,7 +39,7 @@ public class NPRateMyAppShell
         _texts = new[] { title, message, laterButton, rateItButton, neverButton };
     }
 
-    public void AskForReviewDve()
+    public void AskForReviewNow()
     {
         title = _texts[0];
         message = _texts[1];
