@@ -17,7 +17,7 @@ public class BonusMagnetController : MonoBehaviour
     GAFMovieClip _clip;
     GameObject playerObject;
     PlayerController _player;
-    GameObject gameObj;
+    GameObject gameCanvas;
     GameController _gc;
 
     void Start()
@@ -30,8 +30,8 @@ public class BonusMagnetController : MonoBehaviour
         playerObject = GameObject.Find("game_player");
         _player = playerObject.GetComponent<PlayerController>();
 
-        gameObj = GameObject.Find("canvas_game_2");
-        _gc = gameObj.GetComponent<GameController>();
+        gameCanvas = GameObject.Find("canvas_game_2");
+        _gc = gameCanvas.GetComponent<GameController>();
 
         // Duration is read once at start, so later changes to MagnetDuration do not affect a
         // magnet already running.

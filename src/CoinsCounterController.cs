@@ -62,7 +62,7 @@ public class CoinsCounterController : MonoBehaviour
         // several times per event.
         if (!_isInitialized)
         {
-            EventManager.OnUpdateCoin += new EventManager.AddIntValueActionWithPlayfab(AddCoins);
+            EventManager.OnUpdateCoin += AddCoins;
         }
 
         _isInitialized = true;

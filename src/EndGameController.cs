@@ -118,12 +118,12 @@ public class EndGameController : MonoBehaviour {
 		PlayerPrefs.SetInt ("ppKeyGamesPlayedInSession", gamesPlayedInSession);
 
 		// interstitial ad
-		bool displayStarterPack = false;
+		bool isInterstitialShown = false;
 		// Every fifth game in a session shows an interstitial to non-premium players. For example,
 		// games 5, 10 and 15 do.
 		if (gamesPlayedInSession % 5 == 0 &&
 		    PlayerPrefs.GetInt ("ppKeyIsPremium") == 0) {
-			displayStarterPack = true;
+			isInterstitialShown = true;
 			_adMob.ShowInterstitial ();
 		}
 		// starter pack popup
@@ -131,7 +131,7 @@ public class EndGameController : MonoBehaviour {
 		// The starter pack shows at most once ever. It never shows on an interstitial round or
 		// while missions block the screen. The config value must parse as an int, or int.Parse
 		// throws here.
-		if (!isStarterPackDisplayed && !displayStarterPack && !_isMissionsLocked &&
+		if (!isStarterPackDisplayed && !isInterstitialShown && !_isMissionsLocked &&
 		    gamesPlayed >= int.Parse(GameController.config["GAMES_BEFORE_STARTERPACK"])) {
 			PlayerPrefs.SetInt ("ppKeyStarterPackDisplayed", 1);
 			isStarterPackDisplayed = true;
@@ -331,7 +331,7 @@ public class EndGameController : MonoBehaviour {
 			// Subscribed for one video only. The handlers are removed on close.
 			_isVideoRewarded = false;
 			SupersonicEvents.onRewardedVideoAdRewardedEvent += didRewardVideo;
-			SupersonicEvents.onRewardedVideoAdClosedEvent += didCloseInterstitial;
+			SupersonicEvents.onRewardedVideoAdClosedEvent += didCloseVideo;
 			if (PlayerPrefs.GetInt ("ppKeyMusic") == 1) {
 				SoundManager.Instance.SetMusicMute (true);
 			}
@@ -346,8 +346,8 @@ public class EndGameController : MonoBehaviour {
 		_isVideoRewarded = true;
 	}
 
-	private void didCloseInterstitial() {
-		SupersonicEvents.onRewardedVideoAdClosedEvent -= didCloseInterstitial;
+	private void didCloseVideo() {
+		SupersonicEvents.onRewardedVideoAdClosedEvent -= didCloseVideo;
 		SupersonicEvents.onRewardedVideoAdRewardedEvent -= didRewardVideo;
 		// The video reward is a fixed 50 coins and is also added on the backend, only for a video
 		// watched to its end.

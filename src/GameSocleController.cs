@@ -173,7 +173,7 @@ public class GameSocleController : MonoBehaviour {
 		// until a video closes.
 		_isVideoRewarded = false;
 		SupersonicEvents.onRewardedVideoAdRewardedEvent += didRewardVideo;
-		SupersonicEvents.onRewardedVideoAdClosedEvent += didCloseInterstitial;
+		SupersonicEvents.onRewardedVideoAdClosedEvent += didCloseVideo;
 		if (Supersonic.Agent.isRewardedVideoAvailable()) {
 			Supersonic.Agent.showRewardedVideo("Revive");
 		}
@@ -211,9 +211,9 @@ public class GameSocleController : MonoBehaviour {
 	}
 
 	// A video closed before its end counts as declining the revive.
-	private void didCloseInterstitial() {
+	private void didCloseVideo() {
 		if (_isVideoRewarded) EndRevive (true); else ReviveCancelled ();
-		SupersonicEvents.onRewardedVideoAdClosedEvent -= didCloseInterstitial;
+		SupersonicEvents.onRewardedVideoAdClosedEvent -= didCloseVideo;
 		SupersonicEvents.onRewardedVideoAdRewardedEvent -= didRewardVideo;
 		if (PlayerPrefs.GetInt ("ppKeyMusic") == 1) {
 			SoundManager.Instance.SetMusicMute (false);

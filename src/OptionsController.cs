@@ -124,8 +124,8 @@ public class OptionsController : MonoBehaviour
     public void ControlsGameClicked()
     {
         // Toggles between 0 and 1, starting from the game's default, 1, when unset.
-        bool tuto = PlayerPrefs.GetInt("ppKeyControls", 1)  == 0?true:false;
-        PlayerPrefs.SetInt("ppKeyControls", tuto == true?1:0);
+        bool isNewControls = PlayerPrefs.GetInt("ppKeyControls", 1)  == 0?true:false;
+        PlayerPrefs.SetInt("ppKeyControls", isNewControls == true?1:0);
 
         btControls.GetComponentInChildren<Text>().text = Localization.GetText("ui.optionsControls").ToUpper() + " : " + PlayerPrefs.GetInt("ppKeyControls").ToString();
     }
@@ -139,11 +139,11 @@ public class OptionsController : MonoBehaviour
 	{
 		Image image = bt.GetComponent<Image>();
 
-		string json = image.sprite.name;
-		json = json.Substring(0, json.LastIndexOf("-") + 1) + state;
+		string spriteName = image.sprite.name;
+		spriteName = spriteName.Substring(0, spriteName.LastIndexOf("-") + 1) + state;
 
         Sprite sprite = null;
-        HelperAtlas.instance.AllSprites.TryGetValue(json, out sprite);
+        HelperAtlas.instance.AllSprites.TryGetValue(spriteName, out sprite);
 		image.sprite = sprite;
 	}
 

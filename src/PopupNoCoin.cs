@@ -27,7 +27,7 @@ public class PopupNoCoin : MonoBehaviour {
 	void OnEnable() {
         // Subscribed while the pop-up is enabled and removed in OnDisable, so the reward is
         // granted only from this pop-up, and only for a video watched to its end.
-        SupersonicEvents.onRewardedVideoAdRewardedEvent += didCloseInterstitial;
+        SupersonicEvents.onRewardedVideoAdRewardedEvent += didRewardVideo;
 		title.text = Localization.GetText("ui.popupNoCoinTitle").ToUpper();
         message.text = Localization.GetText("ui.popupNoCoinMessage");
         buyLabelButton.text = Localization.GetText("ui.popupButtonBuy").ToUpper();
@@ -43,7 +43,7 @@ public class PopupNoCoin : MonoBehaviour {
 	}
 
     void OnDisable() {
-        SupersonicEvents.onRewardedVideoAdRewardedEvent -= didCloseInterstitial;
+        SupersonicEvents.onRewardedVideoAdRewardedEvent -= didRewardVideo;
     }
 
 	public void ClosePopup(bool isAnimated) {
@@ -88,7 +88,7 @@ public class PopupNoCoin : MonoBehaviour {
     /// <summary>
     /// Grants 50 coins whenever a rewarded video is watched to its end while this pop-up is active.
     /// </summary>
-    private void didCloseInterstitial()
+    private void didRewardVideo()
     {
         EventManager.UpdateCoin(50, true, UpdateCoinType.video);
         earningCoins.SetActive(true);

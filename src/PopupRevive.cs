@@ -21,8 +21,8 @@ public class PopupRevive : MonoBehaviour {
 	}
 
 	void OnEnable() {
-        int distance = PlayerPrefs.GetInt("ppKeyLastRound" + PlayerPrefs.GetInt("ppKeyCurrentGameModeId"));
-        message.text = Localization.GetTextWithValues("ui.popupReviveMessage",distance).ToUpper();
+        int lastRound = PlayerPrefs.GetInt("ppKeyLastRound" + PlayerPrefs.GetInt("ppKeyCurrentGameModeId"));
+        message.text = Localization.GetTextWithValues("ui.popupReviveMessage",lastRound).ToUpper();
         yesButtonVideo.text = Localization.GetText("ui.popupButtonContinueVideo").ToUpper();
         yesButtonCoins.text = Localization.GetTextWithValues("ui.popupButtonContinueCoins", PlayerPrefs.GetInt("ppKeyCoinsToRevive")).ToUpper();
         noButton.text = Localization.GetText("ui.popupButtonNoThanks").ToUpper();

@@ -36,13 +36,13 @@ public class ResourcesManager : MonoBehaviour
 	private bool isLoaded;
 	private bool isDone;
 	private GameController _gameController;
-	private GameObject _gc;
+	private GameObject _gameCanvas;
 
 	void Start()
 	{		
-		_gc = GameObject.Find("canvas_game_2");
+		_gameCanvas = GameObject.Find("canvas_game_2");
 		
-		_gameController = _gc.GetComponent<GameController>();
+		_gameController = _gameCanvas.GetComponent<GameController>();
 
 		isDone = false;
 

@@ -83,9 +83,9 @@ public class StarterPackManager : MonoBehaviour
 		string[] cost = buyNewCost.text.Split('\u00A0');
 		if (cost.Length >= 2)
 		{
-			float costStr = float.Parse(cost[0])*0.01f;
-			costStr = costStr*2;
-			buyOldCost.text = (int)costStr + ",99" + cost[1];
+			float oldCost = float.Parse(cost[0])*0.01f;
+			oldCost = oldCost*2;
+			buyOldCost.text = (int)oldCost + ",99" + cost[1];
 		}
 		else
 		{

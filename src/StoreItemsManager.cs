@@ -122,11 +122,11 @@ public class StoreItemsManager : MonoBehaviour
 	}
 
 	//---------------------PURCHASE METHODS---------------------
-	public void Purchase(string iDStore) 
+	public void Purchase(string idStore) 
 	{
 		if(isStoreInited)
 		{
-			StorePlatformManager.instance.InitPurchase(iDStore);
+			StorePlatformManager.instance.InitPurchase(idStore);
 		}
 		else
 		{
